@@ -1,7 +1,7 @@
 using UnityEngine;
 using FairyGUI;
 
-using Boo.Lang;
+using System.Collections.Generic;
 
 namespace Game.CrazyBus.Scripts.UI
 {
