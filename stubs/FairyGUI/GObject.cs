@@ -13,6 +13,11 @@ namespace FairyGUI
         public float x, y, width, height, rotation;
         public bool visible = true;
         public bool touchable = true;
+        /// <summary>A child shown only on these pages of its component's controller.</summary>
+        internal Controller gear;
+        internal int[] gearPages;
+        /// <summary>visible, and on a page of its controller that shows it.</summary>
+        public bool shown => visible && (gear == null || System.Array.IndexOf(gearPages, gear.selectedIndex) >= 0);
         public virtual string text { get; set; } = string.Empty;
         public GComponent parent { get; internal set; }
         public bool isDisposed { get; private set; }

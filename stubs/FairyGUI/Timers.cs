@@ -14,10 +14,11 @@ namespace FairyGUI
 
     public class Timers
     {
-        class Item { public float interval, elapsed; public int repeat; public object param; public bool update, removed; }
+        class Item { public TimerCallback callback; public float interval, elapsed; public int repeat; public object param; public bool update, removed; }
 
         public static Timers inst { get; private set; } = new Timers();
-        readonly Dictionary<TimerCallback, Item> items = new Dictionary<TimerCallback, Item>();
+        /// <summary>In the order added, which is the order they run in a frame.</summary>
+        readonly List<Item> items = new List<Item>();
 
         static Timers() => Host.AfterUpdate += (unscaled, scaled) => { inst.Update(unscaled); GTween.Update(unscaled); };
 
@@ -28,22 +29,21 @@ namespace FairyGUI
         public void Add(float interval, int repeat, TimerCallback callback, object callbackParam)
         {
             Remove(callback);
-            items[callback] = new Item { interval = interval, repeat = repeat, param = callbackParam };
+            items.Add(new Item { callback = callback, interval = interval, repeat = repeat, param = callbackParam });
         }
 
-        public void AddUpdate(TimerCallback callback) { Remove(callback); items[callback] = new Item { update = true }; }
+        public void AddUpdate(TimerCallback callback) { Remove(callback); items.Add(new Item { callback = callback, update = true }); }
 
         public void Remove(TimerCallback callback)
         {
-            if (items.Remove(callback, out var item)) item.removed = true;
+            foreach (var item in items.Where(i => i.callback == callback).ToList()) { item.removed = true; items.Remove(item); }
         }
-
-        public bool Exists(TimerCallback callback) => items.ContainsKey(callback);
 
         void Update(float dt)
         {
-            foreach (var (callback, item) in items.ToList())
+            foreach (var item in items.ToList())
             {
+                var callback = item.callback;
                 if (item.removed) continue;
                 if (!item.update)
                 {
@@ -151,7 +151,7 @@ namespace FairyGUI
             for (GObject o = target; o != null; o = o.parent)
             {
                 if (o.isDisposed) return "disposed";
-                if (!o.visible) return o.name + " is hidden";
+                if (!o.shown) return o.name + " is hidden";
                 if (!o.touchable) return o.name + " is not touchable";
             }
             return target.parent == null && target != GRoot.inst ? "not on screen" : null;
@@ -194,9 +194,9 @@ namespace FairyGUI
         /// <summary>Reads a package: the plain file at Resources/path.txt, in which each
         /// `component Name [extends=button|progress] [mode=check] [w=] [h=]` line is followed by
         /// indented lines `controller name pages`, `transition name seconds` and
-        /// `kind name [x= y= w= h= text="..." visible=false touchable=false item=Name]`, kind being
-        /// graph, text, richtext, input, image, loader, list, button, check, progress, com or
-        /// another component.</summary>
+        /// `kind name [x= y= w= h= text="..." visible=false touchable=false item=Name page=c:1,2]`,
+        /// kind being graph, text, richtext, input, image, loader, list, button, check, progress,
+        /// com or another component; page shows the child only on those pages of controller c.</summary>
         public static void AddPackage(string path)
         {
             string name = Path.GetFileName(path);
@@ -271,6 +271,12 @@ namespace FairyGUI
                     };
                     child.name = words[1];
                     Place(child, words);
+                    if (Get(words, "page") is string page)
+                    {
+                        var parts = page.Split(':');
+                        child.gear = com.GetController(parts[0]);
+                        child.gearPages = parts[1].Split(',').Select(int.Parse).ToArray();
+                    }
                     com.AddChild(child);
                 }
             }

@@ -77,6 +77,10 @@ namespace UnityEngine
             if (src is Behaviour b) ((Behaviour)dst).enabled = b.enabled;
         }
 
+        /// <summary>The components of that type on the active objects of the scene.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            Host.scene.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+
         /// <summary>Destroys at the end of the frame, or after t seconds; null is allowed.</summary>
         public static void Destroy(Object obj, float t = 0)
         {
