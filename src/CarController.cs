@@ -23,6 +23,7 @@ public class CarController : MonoBehaviour
     /// <summary>Set to 0 by the tutorial for its rival; nothing in the game reads it.</summary>
     public int static1;
 
+    /// <summary>The player's speed; computer-driven cars go at three quarters of it.</summary>
     public float speed = 2f;
 
     /// <summary>The joystick's offset while it is held; zero when it is let go.</summary>
@@ -71,7 +72,7 @@ public class CarController : MonoBehaviour
             dir.y = 0;
             dir = dir.normalized;
         }
-        rb.velocity = dir * speed * (boostTime > 0 ? 1.5f : 1f);
+        rb.velocity = dir * speed * (isMyCar ? 1f : 0.75f) * (boostTime > 0 ? 1.5f : 1f);
         if (dir != Vector3.zero)
         {
             transform.rotation = Quaternion.Euler(0, Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg, 0);

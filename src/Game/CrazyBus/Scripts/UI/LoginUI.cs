@@ -25,7 +25,7 @@ namespace Game.CrazyBus.Scripts.UI
         int coinNum;
         string[] names = new string[] {"公交车","一道绿光","小巴士","小黄车","金橙风暴","红白绝配","装甲车","装甲车-暴雪","装甲车-森林","装甲车-沙漠","巨无霸","巨无霸-改","擎天柱"};
 
-        float[] exps = new float[] {300,400,550,800};
+        float[] exps = new float[] {300,400,550,800,999999};
 
         public LoginUI() {
             EventManager.GetInstance.AddEventListener("double_mfzs_ready_success", Success);
@@ -162,8 +162,8 @@ namespace Game.CrazyBus.Scripts.UI
             mainView.GetChild("icon2").asCom.GetController("c1").selectedIndex = UserManager.GetInstance().getLevel();
             mainView.GetChild("title").asCom.GetController("c1").selectedIndex = UserManager.GetInstance().getLevel();
 
-            // The exps table is indexed by level, so only levels 0 to 3 have a threshold. At level
-            // 0 the text reads "exp/300".
+            // The exps table is indexed by level, one entry for each level 0 to 4; the top level's
+            // is large, as in ResultUI, so its bar never fills. At level 0 the text reads "exp/300".
             mainView.GetChild("expTxt").text = UserManager.GetInstance().getExp() + "/" + exps[UserManager.GetInstance().getLevel()];
             // The bar runs from 0 to 100. At level 0 with 150 exp it shows 150 / 300 × 100 = 50.
             mainView.GetChild("expBar").asProgress.value = UserManager.GetInstance().getExp() / exps[UserManager.GetInstance().getLevel()] * 100.0f;
