@@ -10,8 +10,8 @@ using Xunit;
 
 /// <summary>
 /// Starts the game as the start example does, in a world emptied of the last test's objects,
-/// singletons and timers. fresh also empties the PlayerPrefs; without it the last launch's stay,
-/// as on a phone.
+/// singletons and timers. fresh also empties the PlayerPrefs and the rank server; without it the
+/// last launch's stay, as on a phone.
 /// </summary>
 public static class World
 {
@@ -25,7 +25,7 @@ public static class World
         DOTween.Reset();
         AudioSource.played.Clear();
         ADManager.Instance.adsSucceed = false;
-        HttpNet.instance = new HttpNet();
+        if (fresh) HttpNet.instance = new HttpNet();
         foreach (var type in new[] { typeof(UserManager), typeof(EventManager), typeof(UIManager), typeof(LayerManager), typeof(ObjArrowManager) })
             foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
                 if (f.FieldType == type) f.SetValue(null, null);
@@ -39,6 +39,7 @@ public static class World
         PlayerPrefs.DeleteAll();
         PlayerPrefs.SetInt("FirstLogin", 1);
         PlayerPrefs.SetInt("isNewGuide", 0);
+        HttpNet.instance = new HttpNet();
         return Boot(false);
     }
 }

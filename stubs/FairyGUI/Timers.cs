@@ -169,16 +169,22 @@ namespace FairyGUI
         public static void Type(GTextInput input, string text)
         {
             var context = new EventContext { sender = input };
-            input.onFocusIn.Call(context);
-            input.text = text;
-            input.onChanged.Call(context);
-            input.onFocusOut.Call(context);
+            try
+            {
+                input.onFocusIn.Call(context);
+                input.text = text;
+                input.onChanged.Call(context);
+                input.onFocusOut.Call(context);
+            }
+            catch (Exception e) { Host.Report("input on " + input.name, e); }
         }
 
+        /// <summary>An exception in a listener ends the event and is printed, as the engine does.</summary>
         static void Bubble(GObject target, Func<GObject, EventListener> listener, float x, float y)
         {
             var context = new EventContext { sender = target, inputEvent = new InputEvent { x = x, y = y } };
-            for (GObject o = target; o != null; o = o.parent) listener(o).Call(context);
+            try { for (GObject o = target; o != null; o = o.parent) listener(o).Call(context); }
+            catch (Exception e) { Host.Report("input on " + target.name, e); }
         }
     }
 
