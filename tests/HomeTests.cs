@@ -8,7 +8,13 @@ public class HomeTests
     [Fact]
     public void HomeScreenShowsNameLevelExperienceAndCoins()
     {
-        var game = World.PastTutorial();
+        // Opens from the resources with nothing missing: no script error is printed.
+        var log = new System.IO.StringWriter();
+        var stderr = System.Console.Error;
+        System.Console.SetError(log);
+        try { World.PastTutorial().Wait(1.2f); }
+        finally { System.Console.SetError(stderr); }
+        Assert.DoesNotContain("ERROR", log.ToString());
         Assert.Equal(UserManager.GetInstance().getName(), Example.Game.Find("LoginUI/nameTf").text);
         Assert.Equal("0/300", Example.Game.Find("LoginUI/expTxt").text);
         Assert.Equal("0", Example.Game.Find("LoginUI/n166").text);
@@ -171,5 +177,26 @@ public class HomeTests
         game.Wait(Example.Game.FrameTime);
         float fps = float.Parse(GUILayout.labels.Single().Trim(), System.Globalization.CultureInfo.InvariantCulture);
         Assert.InRange(fps, frames / 0.6f * 0.6f, frames / 0.6f * 1.5f);
+    }
+
+    [Fact]
+    public void EventListenersMayRemoveThemselvesAndAddOthersWhileTheEventRuns()
+    {
+        World.Boot();
+        var events = EventManager.GetInstance;
+        var calls = new System.Collections.Generic.List<string>();
+        System.Action<object> late = data => calls.Add("late");
+        System.Action<object> once = null;
+        once = data =>
+        {
+            calls.Add("once " + data);
+            events.RemoveEventListener("e", once);
+            events.AddEventListener("e", late);
+        };
+        events.AddEventListener("e", once);
+        events.AddEventListener("e", data => calls.Add("always"));
+        events.DispatchEvent("e", 1);
+        events.DispatchEvent("e");
+        Assert.Equal(new[] { "once 1", "always", "always", "late" }, calls);
     }
 }
