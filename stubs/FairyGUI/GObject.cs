@@ -16,8 +16,10 @@ namespace FairyGUI
         /// <summary>A child shown only on these pages of its component's controller.</summary>
         internal Controller gear;
         internal int[] gearPages;
-        /// <summary>visible, and on a page of its controller that shows it.</summary>
-        public bool shown => visible && (gear == null || System.Array.IndexOf(gearPages, gear.selectedIndex) >= 0);
+        /// <summary>A child shown only while this sibling, its group, is shown.</summary>
+        internal GObject group;
+        /// <summary>visible, on a page of its controller that shows it, and in a shown group.</summary>
+        public bool shown => visible && (gear == null || System.Array.IndexOf(gearPages, gear.selectedIndex) >= 0) && (group == null || group.shown);
         public virtual string text { get; set; } = string.Empty;
         public GComponent parent { get; internal set; }
         public bool isDisposed { get; private set; }

@@ -200,9 +200,10 @@ namespace FairyGUI
         /// <summary>Reads a package: the plain file at Resources/path.txt, in which each
         /// `component Name [extends=button|progress] [mode=check] [w=] [h=]` line is followed by
         /// indented lines `controller name pages`, `transition name seconds` and
-        /// `kind name [x= y= w= h= text="..." visible=false touchable=false item=Name page=c:1,2]`,
-        /// kind being graph, text, richtext, input, image, loader, list, button, check, progress,
-        /// com or another component; page shows the child only on those pages of controller c.</summary>
+        /// `kind name [x= y= w= h= text="..." visible=false touchable=false item=Name page=c:1,2
+        /// group=g]`, kind being graph, text, richtext, input, image, loader, list, button, check,
+        /// progress, com or another component; page shows the child only on those pages of
+        /// controller c, group only while the sibling g is shown.</summary>
         public static void AddPackage(string path)
         {
             string name = Path.GetFileName(path);
@@ -283,6 +284,7 @@ namespace FairyGUI
                         child.gear = com.GetController(parts[0]);
                         child.gearPages = parts[1].Split(',').Select(int.Parse).ToArray();
                     }
+                    if (Get(words, "group") is string group) child.group = com.GetChild(group);
                     com.AddChild(child);
                 }
             }
