@@ -210,7 +210,7 @@ public class InitGame : MonoBehaviour
                     shop.GetComponent<PeopleNum>().deletePeople();
                     if (shop.GetComponent<PeopleNum>().num == 0)
                     {
-                        shop.GetComponent<PeopleNum>().objArrow.RemoveSelf();
+                        shop.GetComponent<PeopleNum>().objArrow.hide();
                         shops.Remove(shop);
                         Object.Destroy(shop);
                         AddShop(RandomPlace());
