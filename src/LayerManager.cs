@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using FairyGUI;
 
 /// <summary>
-/// Named full-screen layers on GRoot, each made on first ask.
+/// Named full-screen layers on GRoot, each made on first ask, above the ordinary screens.
 /// </summary>
 public class LayerManager
 {
@@ -27,6 +27,7 @@ public class LayerManager
             layer.name = name;
             layer.width = GRoot.inst.width;
             layer.height = GRoot.inst.height;
+            layer.sortingOrder = 1;
             GRoot.inst.AddChild(layer);
             layers[name] = layer;
         }

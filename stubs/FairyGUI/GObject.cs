@@ -13,6 +13,7 @@ namespace FairyGUI
         public float x, y, width, height, rotation;
         public bool visible = true;
         public bool touchable = true;
+        public int sortingOrder;
         /// <summary>A child shown only on these pages of its component's controller.</summary>
         internal Controller gear;
         internal int[] gearPages;
@@ -63,6 +64,7 @@ namespace FairyGUI
 
     public class GComponent : GObject
     {
+        /// <summary>In display order; a child with a higher sortingOrder stays above the rest.</summary>
         public readonly List<GObject> children = new List<GObject>();
         public readonly List<Controller> Controllers = new List<Controller>();
         internal readonly List<Transition> transitions = new List<Transition>();
@@ -74,7 +76,8 @@ namespace FairyGUI
         public GObject AddChild(GObject child)
         {
             child.RemoveFromParent();
-            children.Add(child);
+            int at = children.FindIndex(c => c.sortingOrder > child.sortingOrder);
+            children.Insert(at < 0 ? children.Count : at, child);
             child.parent = this;
             return child;
         }

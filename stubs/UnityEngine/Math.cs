@@ -105,16 +105,8 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float Rad2Deg = (float)(180 / Math.PI);
-        public const float Deg2Rad = (float)(Math.PI / 180);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-        public static float Sin(float a) => (float)Math.Sin(a);
-        public static float Cos(float a) => (float)Math.Cos(a);
-        public static float Abs(float a) => Math.Abs(a);
-        public static float Min(float a, float b) => Math.Min(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static float DeltaAngle(float a, float b) { float d = ((b - a) % 360 + 540) % 360 - 180; return d; }
-        public static float MoveTowards(float a, float b, float step) => Math.Abs(b - a) <= step ? b : a + Math.Sign(b - a) * step;
     }
 
     public static class Random
