@@ -160,6 +160,14 @@ public class HomeTests
         Assert.Equal(77, user.getPoint());
         Assert.Equal("10/400", Example.Game.Find("LoginUI/expTxt").text);
         Assert.Equal("250", Example.Game.Find("LoginUI/n166").text);
+
+        // A start on a third day completes the login task, and the garage shows its badge.
+        Assert.False(Example.Game.Find("LoginUI/red2").visible);
+        PlayerPrefs.SetInt("totalLogin", 2);
+        PlayerPrefs.SetString("lastLoginData", "20000101");
+        World.Boot(false);
+        Assert.Equal("6,1", UserManager.GetInstance().isNewSkins[5]);
+        Assert.True(Example.Game.Find("LoginUI/red2").visible);
     }
 
     [Fact]
