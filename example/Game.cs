@@ -114,23 +114,29 @@ namespace Example
         {
             var sb = new StringBuilder();
             foreach (var child in GRoot.inst.children) Describe(child, 0, sb);
-            // The scene seen from above, turned as the screen: x to the screen's right, y down, 100 a
-            // world unit. A joystick drag by the difference of two places drives from one to the other.
-            Transform camera = GameObject.FindWithTag("listen").transform;
-            Vector3 right = camera.right, ahead = camera.forward;
-            right.y = 0;
-            ahead.y = 0;
             foreach (var body in UnityEngine.Object.FindObjectsOfType<Collider>().Select(c => Root(c.transform).gameObject).Distinct())
             {
-                Vector3 p = body.transform.position;
+                Vector2 m = Map(body.transform.position);
                 var people = body.GetComponent<global::Game.CrazyBus.Scripts.UI.PeopleNum>();
-                sb.Append(FormattableString.Invariant($"[scene] {body.name} {body.tag} map ({Vector3.Dot(p, right.normalized) * 100:0},{-Vector3.Dot(p, ahead.normalized) * 100:0})"));
+                sb.Append(FormattableString.Invariant($"[scene] {body.name} {body.tag} map ({m.x:0},{m.y:0})"));
                 sb.Append(people != null ? FormattableString.Invariant($" passengers {people.num:0}") : "").Append('\n');
             }
             sb.Append("[OnGUI]").Append(string.Concat(GUILayout.labels.Select(l => " " + l.Trim()))).Append('\n');
             sb.Append("[sounds]").Append(string.Concat(AudioSource.played.GroupBy(s => s).Select(g => $" {g.Key} x{g.Count()}")));
             AudioSource.played.Clear();
             return sb.ToString();
+        }
+
+        /// <summary>A place in the scene seen from above, turned as the screen: x to the screen's
+        /// right, y down, 100 a world unit. A joystick drag by the difference of two places drives
+        /// from one to the other.</summary>
+        public static Vector2 Map(Vector3 p)
+        {
+            Transform camera = GameObject.FindWithTag("listen").transform;
+            Vector3 right = camera.right, ahead = camera.forward;
+            right.y = 0;
+            ahead.y = 0;
+            return new Vector2(Vector3.Dot(p, right.normalized) * 100, -Vector3.Dot(p, ahead.normalized) * 100);
         }
 
         static Transform Root(Transform t) => t.parent == null ? t : Root(t.parent);

@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Steers the player's bus with the joystick, as a player reading the screen would: a drag by the
-/// difference of the two places on the screen-aligned map.
+/// difference of the two places on the example's screen-aligned map.
 /// </summary>
 public static class Drive
 {
@@ -31,12 +31,8 @@ public static class Drive
             Vector3 d = goal.transform.position - MyCar.transform.position;
             d.y = 0;
             if (d.magnitude < distance) break;
-            Transform cam = GameObject.FindWithTag("listen").transform;
-            Vector3 right = cam.right, ahead = cam.forward;
-            right.y = 0;
-            ahead.y = 0;
-            float x = Vector3.Dot(d, right.normalized) * 100, y = -Vector3.Dot(d, ahead.normalized) * 100;
-            game.Run(FormattableString.Invariant($"drag FightUI/joystick {x:0} {y:0}"));
+            Vector2 drag = Example.Game.Map(goal.transform.position) - Example.Game.Map(MyCar.transform.position);
+            game.Run(FormattableString.Invariant($"drag FightUI/joystick {drag.x:0} {drag.y:0}"));
             game.Wait(0.1f);
         }
         game.Run("release FightUI/joystick");
