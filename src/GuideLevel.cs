@@ -106,6 +106,8 @@ public class GuideLevel : BaseSprite
 
     private void gameOver(object _data = null)
     {
+        // The police marker is not one of the HUD's lists, so it goes here with the HUD.
+        copArrow.hide();
         UIManager.GetInstance().showGuideResult(this.allCar, this.myCar);
     }
 
@@ -120,6 +122,8 @@ public class GuideLevel : BaseSprite
         EventManager.GetInstance.RemoveEventListener("onReplay", this.disposeAll);
         EventManager.GetInstance.RemoveEventListener("onBackHome", this.disposeAll);
         EventManager.GetInstance.RemoveEventListener("GameOver", this.gameOver);
+        Timers.inst.Remove(this.Update);
+        Timers.inst.Remove(this.GetPeople);
         // Sets the new-guide flag to 0 when the tutorial is left.
         UserManager.GetInstance().setNewGuide(0);
     }
@@ -597,8 +601,8 @@ public class GuideLevel : BaseSprite
         UIContentScaler scaler = GameObject.Find("Stage").GetComponent<UIContentScaler>();
         // Converts pixels to design units. For example, a 1500 px wide screen with a 750 design
         // width halves x.
-        pos.x = pos.x / (Screen.width / scaler.designResolutionX);
-        pos.y = pos.y / (Screen.height / scaler.designResolutionY);
+        pos.x = pos.x / ((float)Screen.width / scaler.designResolutionX);
+        pos.y = pos.y / ((float)Screen.height / scaler.designResolutionY);
         return pos;
     }
 
@@ -822,6 +826,8 @@ public class GuideLevel : BaseSprite
             }
             else
             {
+                // The last point is gone, so boarding stops polling.
+                Timers.inst.Remove(this.GetPeople);
                 this.onNextGuide20();
             }
         }

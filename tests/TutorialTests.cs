@@ -18,6 +18,9 @@ public class TutorialTests
     [Fact]
     public void TutorialRunsFromTheFirstStartToTheEndOfItsHomeTour()
     {
+        var log = new System.IO.StringWriter();
+        var stderr = System.Console.Error;
+        System.Console.SetError(log);
         var game = World.Boot();
         game.Wait(0.5f);
         Assert.Equal(6, Page("Guide/NewGuide"));
@@ -88,5 +91,10 @@ public class TutorialTests
         Tap(game);
         Assert.Null(Example.Game.Find("Guide/NewGuide"));
         Assert.Equal(0, PlayerPrefs.GetInt("isNewGuide", 1));
+
+        // No timer went on reading the emptied points, the police car or the closed HUD.
+        game.Wait(1);
+        System.Console.SetError(stderr);
+        Assert.DoesNotContain("ERROR", log.ToString());
     }
 }
