@@ -33,7 +33,7 @@ public class HitScript : MonoBehaviour
     void Start()
     {
         rb = this.transform.parent.GetComponent<Rigidbody>();
-        if (GameObject.FindWithTag("MainCamera") != null)
+        if (GameObject.FindWithTag("listen") != null)
         {
             camera = GameObject.FindWithTag("listen").GetComponent<Camera>();
         }
