@@ -50,6 +50,12 @@ public class RaceTests
         game.Wait(3);
         game.Run("click ResultUI/replayBtn");
         Assert.Null(GameObject.Find("MyCar"));
+        // A video that ends after the results closed refunds nothing.
+        int exp = UserManager.GetInstance().getExp();
+        ADManager.Instance.adsSucceed = true;
+        ADManager.Instance.OpenAd("level_fail_mfzs");
+        ADManager.Instance.adsSucceed = false;
+        Assert.Equal(exp, UserManager.GetInstance().getExp());
         Assert.NotNull(Example.Game.Find("MatchUI"));
         game.Wait(4);
         Assert.Equal(5, GameObject.FindGameObjectsWithTag("Enemy").Length);

@@ -347,6 +347,11 @@ namespace Game.CrazyBus.Scripts.UI
 
         private void onReplay(EventContext context)
         {
+            EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_ready_success", Success);
+            EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_ready_fail", Faild);
+
+            EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_success", Success2);
+            EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_fail", Faild2);
             dispose();
             EventManager.GetInstance.DispatchEvent("onReplay", null);
         }
