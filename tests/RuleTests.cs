@@ -257,5 +257,15 @@ public class RuleTests
         FinishRace(level: 4, exp: 100, point: 40, place: 3, people: 41);
         Assert.Equal(41, user().getPoint());
         Assert.Contains("lishizuigao1", ((GGraph)Example.Game.Find("ResultUI/effect2")).nativeObject.wrapTarget.name);
+
+        // The next day's first start begins the day's passenger count again.
+        PlayerPrefs.SetString("lastLoginData", "20000101");
+        var game = World.Boot(false);
+        game.Run("click LoginUI/playBtn");
+        game.Wait(4);
+        GameObject.Find("MyCar").GetComponent<PeopleNum>().num = 30;
+        EventManager.GetInstance.DispatchEvent("GameOver");
+        Host.Frame(1 / 30f);
+        Assert.Contains("]30[", Example.Game.Find("ResultUI/n60").text);
     }
 }

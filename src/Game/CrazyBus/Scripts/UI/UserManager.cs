@@ -820,6 +820,8 @@ namespace Game.CrazyBus.Scripts.UI
                 PlayerPrefs.SetInt("totalLogin", totalLogin);
                 lastLoginData = dateTime.ToString("yyyyMMdd");
                 PlayerPrefs.SetString("lastLoginData", lastLoginData);
+                // A new day's first start begins the day's passenger count again.
+                DelePeopleToday();
                 if (totalLogin >= tasks[5])
                 {
                     if (isNewSkins[5] == "6,0")
@@ -986,6 +988,7 @@ namespace Game.CrazyBus.Scripts.UI
 
         public void DelePeopleToday()
         {         
+            totalPeopleToday = 0;
             PlayerPrefs.SetString("totalPeopleToday", string.Format("{0}|0", System.DateTime.Now.Day));
         }
     }
