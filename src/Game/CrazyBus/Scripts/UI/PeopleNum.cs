@@ -147,8 +147,6 @@ namespace Game.CrazyBus.Scripts.UI
                 if (isSay == false)
                 {
                     isSay = true;
-                    // sayPlay2 never schedules resetSay, so after this emote isSay stays true and
-                    // every later emote request on this object is ignored.
                     FairyGUI.Timers.inst.Add(1f, 1, sayPlay2);
                 }
             }
@@ -180,14 +178,16 @@ namespace Game.CrazyBus.Scripts.UI
         {
             objArrow.arrow.GetChild("emoji").asCom.GetController("c1").selectedIndex = 3;
             objArrow.arrow.GetTransition("t3").Play();
+
+            FairyGUI.Timers.inst.Add(5f, 1, resetSay);
         }
 
         void sayPlay(object data)
         {
-            // No emote is shown while the new-player guide is active, and isSay is not reset on
-            // that path.
+            // No emote is shown while the new-player guide is active; isSay is cleared at once.
             if (UserManager.GetInstance().getNewGuide() == 1)
             {
+                resetSay();
                 return;
             }
             if (peopleNum == 1)
