@@ -165,6 +165,9 @@ namespace Game.CrazyBus.Scripts.UI
                 {
                     arrow.GetChild("numTf").asTextField.textFormat.size = 40;
                     arrow.GetChild("numTf2").asTextField.textFormat.size = 50;
+                    // A changed format shows only once it is assigned back.
+                    arrow.GetChild("numTf").asTextField.textFormat = arrow.GetChild("numTf").asTextField.textFormat;
+                    arrow.GetChild("numTf2").asTextField.textFormat = arrow.GetChild("numTf2").asTextField.textFormat;
                     arrow.GetChild("numTf").visible = true;
                 }
                 
@@ -197,6 +200,8 @@ namespace Game.CrazyBus.Scripts.UI
                 {
                     arrow.GetChild("numTf").asTextField.textFormat.size = 20;
                     arrow.GetChild("numTf2").asTextField.textFormat.size = 25;
+                    arrow.GetChild("numTf").asTextField.textFormat = arrow.GetChild("numTf").asTextField.textFormat;
+                    arrow.GetChild("numTf2").asTextField.textFormat = arrow.GetChild("numTf2").asTextField.textFormat;
                     arrow.GetChild("numTf").visible = false;
                 }
 
