@@ -9,12 +9,7 @@ public class HomeTests
     public void HomeScreenShowsNameLevelExperienceAndCoins()
     {
         // Opens from the resources with nothing missing: no script error is printed.
-        var log = new System.IO.StringWriter();
-        var stderr = System.Console.Error;
-        System.Console.SetError(log);
-        try { World.PastTutorial().Wait(1.2f); }
-        finally { System.Console.SetError(stderr); }
-        Assert.DoesNotContain("ERROR", log.ToString());
+        Assert.DoesNotContain("ERROR", World.Log(() => World.PastTutorial().Wait(1.2f)));
         Assert.Equal(UserManager.GetInstance().getName(), Example.Game.Find("LoginUI/nameTf").text);
         Assert.Equal("0/300", Example.Game.Find("LoginUI/expTxt").text);
         Assert.Equal("0", Example.Game.Find("LoginUI/n166").text);

@@ -44,17 +44,11 @@ public class RaceRuleTests
         // The scene's only tagged camera is the "listen" one the rams look through.
         var game = World.PastTutorial();
         GameObject.FindWithTag("MainCamera").tag = "Untagged";
-        game.Run("click LoginUI/playBtn");
-        game.Wait(4);
+        RuleTests.Race(game);
         InitGame.fightBuff = 1;
         Ram(Player, Rival, 0.5f);
         Assert.Equal((50f, 50f), (People(Player), People(Rival)));
-        var log = new System.IO.StringWriter();
-        var stderr = System.Console.Error;
-        System.Console.SetError(log);
-        Ram(Player, Rival, 0.7f);
-        System.Console.SetError(stderr);
-        Assert.DoesNotContain("ERROR", log.ToString());
+        Assert.DoesNotContain("ERROR", World.Log(() => Ram(Player, Rival, 0.7f)));
         Assert.Equal((70f, 30f), (People(Player), People(Rival)));
         Ram(Rival, Player, 1.0f);
         Assert.Equal((50f, 50f), (People(Rival), People(Player)));

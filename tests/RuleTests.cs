@@ -139,9 +139,10 @@ public class RuleTests
         Assert.Equal(0, UserManager.GetInstance().currentSkin);
     }
 
-    internal static Example.Game Race()
+    /// <summary>A race started from game's home screen, or from a new player's past the tutorial.</summary>
+    internal static Example.Game Race(Example.Game game = null)
     {
-        var game = World.PastTutorial();
+        game ??= World.PastTutorial();
         game.Run("click LoginUI/playBtn");
         game.Wait(4);
         Assert.NotNull(GameObject.Find("MyCar"));
@@ -211,10 +212,11 @@ public class RuleTests
         Assert.Equal((43f, 49f), (first.x, first.y));
     }
 
-    /// <summary>A race ended with the player at place (1 to 6) carrying people passengers.</summary>
-    static void FinishRace(int level, int exp, int point, int place, float people)
+    /// <summary>A race ended with the player at place (1 to 6) carrying people passengers; the race
+    /// starts from game when it is given.</summary>
+    static void FinishRace(int level, int exp, int point, int place, float people, Example.Game game = null)
     {
-        Race();
+        Race(game);
         var user = UserManager.GetInstance();
         for (int i = 0; i < level; i++) user.addLevel();
         user.setExp(exp);
@@ -260,12 +262,7 @@ public class RuleTests
 
         // The next day's first start begins the day's passenger count again.
         PlayerPrefs.SetString("lastLoginData", "20000101");
-        var game = World.Boot(false);
-        game.Run("click LoginUI/playBtn");
-        game.Wait(4);
-        GameObject.Find("MyCar").GetComponent<PeopleNum>().num = 30;
-        EventManager.GetInstance.DispatchEvent("GameOver");
-        Host.Frame(1 / 30f);
+        FinishRace(level: 4, exp: 100, point: 41, place: 3, people: 30, World.Boot(false));
         Assert.Contains("]30[", Example.Game.Find("ResultUI/n60").text);
     }
 }

@@ -32,6 +32,17 @@ public static class World
         return Example.Game.Start();
     }
 
+    /// <summary>What the game printed to standard error while run ran.</summary>
+    public static string Log(System.Action run)
+    {
+        var log = new StringWriter();
+        var stderr = System.Console.Error;
+        System.Console.SetError(log);
+        try { run(); }
+        finally { System.Console.SetError(stderr); }
+        return log.ToString();
+    }
+
     /// <summary>The player past the tutorial, at the home screen.</summary>
     public static Example.Game PastTutorial()
     {
