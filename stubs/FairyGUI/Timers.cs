@@ -131,6 +131,8 @@ namespace FairyGUI
 
         public void Add(EventCallback0 callback) => callbacks.Add(callback);
         public void Add(EventCallback1 callback) => callbacks.Add(callback);
+        /// <summary>Replaces every callback with this one.</summary>
+        public void Set(EventCallback0 callback) { callbacks.Clear(); callbacks.Add(callback); }
         public void Remove(EventCallback0 callback) => callbacks.Remove(callback);
         public void Remove(EventCallback1 callback) => callbacks.Remove(callback);
 

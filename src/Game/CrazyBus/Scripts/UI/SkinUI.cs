@@ -30,7 +30,8 @@ namespace Game.CrazyBus.Scripts.UI
         }
 
         /// <summary>
-        /// Pages of c1: 0 locked, 1 task done, 2 unlocked, 3 in use.
+        /// Pages of c1: 0 locked, 1 task done, 2 unlocked, 3 in use. The list may hand the same
+        /// item back on a new render, so each button's handler is set, not added.
         /// </summary>
         void renderItem(int index, GObject obj)
         {
@@ -51,13 +52,13 @@ namespace Game.CrazyBus.Scripts.UI
             item.GetChild("tryBtn").visible = state == 0;
             item.GetChild("getBtn").visible = state == 1;
             item.GetChild("useBtn").visible = state == 2;
-            item.GetChild("tryBtn").onClick.Add(() => acquire(index, 1));
-            item.GetChild("getBtn").onClick.Add(() =>
+            item.GetChild("tryBtn").onClick.Set(() => acquire(index, 1));
+            item.GetChild("getBtn").onClick.Set(() =>
             {
                 user.unlockSkin(index);
                 acquire(index, 0);
             });
-            item.GetChild("useBtn").onClick.Add(() =>
+            item.GetChild("useBtn").onClick.Set(() =>
             {
                 user.setCurrentSkin(index);
                 list.numItems = skins.Length;
