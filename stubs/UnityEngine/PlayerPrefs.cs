@@ -37,7 +37,7 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, value.ToString(CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, value);
 
-        /// <summary>Forgets every key, and reads the file again on the next call.</summary>
+        /// <summary>Forgets every key, in memory and in the file.</summary>
         public static void DeleteAll()
         {
             values = new Dictionary<string, string>();
