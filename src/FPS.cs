@@ -19,11 +19,11 @@ public class FPS : MonoBehaviour
 
     void OnGUI()
     {
-        GUIStyle bb = new GUIStyle();
-        bb.fontSize = 50;
-        bb.normal.textColor = new Color(1, 0, 0);
+        GUIStyle style = new GUIStyle();
+        style.fontSize = 50;
+        style.normal.textColor = new Color(1, 0, 0);
 
-        GUILayout.Label(" " + fps.ToString("f2"), bb);
+        GUILayout.Label(" " + fps.ToString("f2"), style);
     }
 
 
