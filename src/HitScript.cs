@@ -131,16 +131,16 @@ public class HitScript : MonoBehaviour
                         }
                         hitCarcontroller.AddHitForce(this.transform.parent.forward, true);
                         // Parented to this transform, so the effect travels with the hitter.
-                        GameObject Collector0 = (GameObject)Instantiate(effect, hitInfo.point, Quaternion.identity, this.transform);
-                        Collector0.AddComponent<Effect>();
+                        GameObject hitEffect = Instantiate(effect, hitInfo.point, Quaternion.identity, this.transform);
+                        hitEffect.AddComponent<Effect>();
                     }
                     else
                     {
                         if (hitCarcontroller.gameObject.tag != "Cop")
                         {
                             hitCarcontroller.AddHitForce(this.transform.parent.forward, true);
-                            GameObject Collector1 = (GameObject)Instantiate(effect, hitInfo.point, Quaternion.identity, this.transform);
-                            Collector1.AddComponent<Effect>();
+                            GameObject hitEffect = Instantiate(effect, hitInfo.point, Quaternion.identity, this.transform);
+                            hitEffect.AddComponent<Effect>();
                         }
                     }
                 }
@@ -233,8 +233,8 @@ public class HitScript : MonoBehaviour
                             this.gameObject.transform.parent.gameObject.GetComponent<CarAI>().ChangeTarget3();
                         }
 
-                        GameObject Collector = (GameObject)Instantiate(effect, hitInfo.point, Quaternion.identity, this.transform);
-                        Collector.AddComponent<Effect>();
+                        GameObject hitEffect = Instantiate(effect, hitInfo.point, Quaternion.identity, this.transform);
+                        hitEffect.AddComponent<Effect>();
                         Vector3 viewPos = camera.WorldToViewportPoint(go.gameObject.transform.position);
 
                         // Plays the sound only when the struck vehicle is strictly inside the

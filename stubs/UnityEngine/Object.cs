@@ -27,8 +27,8 @@ namespace UnityEngine
         /// point at the copy.</summary>
         public static Object Instantiate(Object original) => Clone((GameObject)original, null, null);
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-            Clone((GameObject)original, parent, t => { t.position = position; t.rotation = rotation; });
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
+            (T)(Object)Clone((GameObject)(Object)original, parent, t => { t.position = position; t.rotation = rotation; });
 
         static GameObject Clone(GameObject original, Transform parent, Action<Transform> place)
         {
