@@ -619,7 +619,7 @@ public class GuideLevel : BaseSprite
     private void onNextGuide11()
     {
         this.step = 11;
-        UIManager.GetInstance().showFightWarming();
+        UIManager.GetInstance().showFightWarning();
         // The police car appears 2.5 s after the warning, measured in scaled time.
         this.doOnce(2.5f, onNextGuide12);
     }
@@ -748,11 +748,11 @@ public class GuideLevel : BaseSprite
         List<GameObject> colliders;
         if (!change)
         {
-             colliders = shop.GetComponent<Game.CrazyBus.Scripts.Shop>().colliers;
+             colliders = shop.GetComponent<Game.CrazyBus.Scripts.Shop>().colliders;
         }
         else
         {
-            colliders = shop2.GetComponent<Game.CrazyBus.Scripts.Shop>().colliers;
+            colliders = shop2.GetComponent<Game.CrazyBus.Scripts.Shop>().colliders;
         }
         if (colliders.Count > 0)
         {

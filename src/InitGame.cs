@@ -135,7 +135,7 @@ public class InitGame : MonoBehaviour
         ResetCop(null);
         copArrow = new ObjArrow(cop, UIManager.GetInstance().getFight().mainView, 1, "警车", -1);
         copArrow.isCop = true;
-        UIManager.GetInstance().showFightWarming();
+        UIManager.GetInstance().showFightWarning();
 
         Timers.inst.Add(0.05f, -1, GetPeople);
         UIManager.GetInstance().getFight().showGuideTime(60);
@@ -196,7 +196,7 @@ public class InitGame : MonoBehaviour
         }
         foreach (GameObject shop in shops.ToArray())
         {
-            List<GameObject> colliders = shop.GetComponent<Shop>().colliers;
+            List<GameObject> colliders = shop.GetComponent<Shop>().colliders;
             for (int i = 0; i < colliders.Count; i++)
             {
                 GameObject car = colliders[i].GetComponent<HitAssist>().rootGameObject;

@@ -4,20 +4,20 @@ using UnityEngine;
 namespace Game.CrazyBus.Scripts
 {
     /// <summary>
-    /// On a pickup point: colliers holds the colliders inside its trigger.
+    /// On a pickup point: colliders holds the colliders inside its trigger.
     /// </summary>
     public class Shop : MonoBehaviour
     {
-        public List<GameObject> colliers = new List<GameObject>();
+        public List<GameObject> colliders = new List<GameObject>();
 
         void OnTriggerEnter(Collider other)
         {
-            colliers.Add(other.gameObject);
+            colliders.Add(other.gameObject);
         }
 
         void OnTriggerExit(Collider other)
         {
-            colliers.Remove(other.gameObject);
+            colliders.Remove(other.gameObject);
         }
     }
 }

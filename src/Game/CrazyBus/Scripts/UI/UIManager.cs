@@ -88,7 +88,7 @@ namespace Game.CrazyBus.Scripts.UI
             fight.mainView.GetChild("copUI").visible = false;
         }
 
-        public void showFightWarming()
+        public void showFightWarning()
         {
             showTip("warning", "t0");
         }
