@@ -54,23 +54,23 @@ public class GuideLevel : BaseSprite
 
     /// <summary>
     /// Number of "hit" events the player must cause before the police stage begins. Update checks
-    /// it every frame once NumReduce is listening.
+    /// it every frame once ReduceHitsLeft is listening.
     /// </summary>
-    private int num = 2;
+    private int hitsLeft = 2;
 
     /// <summary>
     /// True until the single extra pickup point has been spawned during stage 9. The next emptied
     /// point then starts the ramming stage.
     /// </summary>
-    private bool isK = true;
+    private bool extraShopPending = true;
 
     private ObjArrow copArrow;
 
     /// <summary>
-    /// Guards the move to stage 10 so it runs once, even though num stays at or below zero
+    /// Guards the move to stage 10 so it runs once, even though hitsLeft stays at or below zero
     /// afterwards.
     /// </summary>
-    private bool isNum = true;
+    private bool policeStagePending = true;
 
     /// <summary>
     /// Once set, GetPeople reads colliders from shop2 and points shop at shop2, so later removal
@@ -171,7 +171,7 @@ public class GuideLevel : BaseSprite
         link.x = login.mainView.GetChild("skinUI").x + login.mainView.GetChild("skinUI").width / 2;
         link.y = login.mainView.GetChild("skinUI").y + login.mainView.GetChild("skinUI").height / 2;
         link.asGraph.touchable = true;
-        this.mainView.GetChild("n34").text = string.Format("点击车库可以给车辆切换皮肤喔，\n达成条件即可解锁皮肤");
+        this.mainView.GetChild("n34").text = "点击车库可以给车辆切换皮肤喔，\n达成条件即可解锁皮肤";
         // Places the text to the right of skinUI with a 30 px gap. The text's own half width is
         // added because its position is its center.
         this.mainView.GetChild("n34").x = login.mainView.GetChild("skinUI").x + this.mainView.GetChild("n34").width / 2 + login.mainView.GetChild("skinUI").width + 30;
@@ -196,7 +196,7 @@ public class GuideLevel : BaseSprite
         link.x = login.mainView.GetChild("n81").x + login.mainView.GetChild("n81").width / 2;
         link.y = login.mainView.GetChild("n81").y + login.mainView.GetChild("n81").height / 2;
         link.asGraph.touchable = true;
-        this.mainView.GetChild("n34").text = string.Format("另外，全国排行榜能给查看其它玩家\n的数据，还有自己的排名");
+        this.mainView.GetChild("n34").text = "另外，全国排行榜能给查看其它玩家\n的数据，还有自己的排名";
         // Places the text to the left of n81 with a 30 px gap.
         this.mainView.GetChild("n34").x = login.mainView.GetChild("n81").x - this.mainView.GetChild("n34").width / 2 - 30;
         this.mainView.GetChild("n34").y = login.mainView.GetChild("n81").y + login.mainView.GetChild("n81").height / 2;
@@ -298,12 +298,12 @@ public class GuideLevel : BaseSprite
         Vector3 target = new Vector3(shop.transform.position.x - 0.54f, this.cameraParent.transform.position.y, shop.transform.position.z + 3.0825f);
         // SetUpdate(true) makes the tween use unscaled time. Without it, the move would not run
         // while timeScale is 0.
-        var animation = cameraParent.transform.DOMove(target, 1, false).SetUpdate(true);
+        cameraParent.transform.DOMove(target, 1, false).SetUpdate(true);
         // The hint appears after the 1 s camera move.
-        Timers.inst.Add(1, 1, this.Ti);
+        Timers.inst.Add(1, 1, this.showParkHint);
     }
 
-    private void Ti(object obj)
+    private void showParkHint(object obj)
     {
         UnityEngine.Debug.Log("101010101010");
         this.mainView.GetController("c1").selectedIndex = 5;
@@ -315,13 +315,13 @@ public class GuideLevel : BaseSprite
         this.mainView.GetChild("n34").position = new Vector3(375, 1000, 0);
         mainView.GetTransition("t2").Play(delegate ()
         {
-            mainView.onClick.Add(onCl);
+            mainView.onClick.Add(onParkHintClick);
         });
     }
 
-    private void onCl()
+    private void onParkHintClick()
     {
-        this.mainView.onClick.Remove(this.onCl);
+        this.mainView.onClick.Remove(this.onParkHintClick);
         UnityEngine.Debug.Log("************");
         onBackCamera();
         this.mainView.GetController("c1").selectedIndex = 7;
@@ -355,13 +355,13 @@ public class GuideLevel : BaseSprite
                 shop.GetComponent<PeopleNum>().objArrow.arrow.GetTransition("t5").Play();
             }
         }
-        // Each "hit" lowers num from 2. At 0 or below, the police stage starts once and the hit
-        // listener is dropped.
-        if (this.isNum && this.num <= 0)
+        // Each "hit" lowers hitsLeft from 2. At 0 or below, the police stage starts once and the
+        // hit listener is dropped.
+        if (this.policeStagePending && this.hitsLeft <= 0)
         {
             onNextGuide10();
-            EventManager.GetInstance.RemoveEventListener("hit", NumReduce);
-            this.isNum = false;
+            EventManager.GetInstance.RemoveEventListener("hit", ReduceHitsLeft);
+            this.policeStagePending = false;
         }
     }
 
@@ -373,7 +373,7 @@ public class GuideLevel : BaseSprite
 
     private void BackCamera(object param)
     {
-        var animation = cameraParent.transform.DOMove(oriCameraPos, 0.5f, false).SetUpdate(true); ;
+        var animation = cameraParent.transform.DOMove(oriCameraPos, 0.5f, false).SetUpdate(true);
         animation.onComplete = onNextGuide3;
     }
 
@@ -411,19 +411,19 @@ public class GuideLevel : BaseSprite
 
     private void onNextGuide5()
     {
-        List<GameObject> temPoint = new List<GameObject>();
+        List<GameObject> points = new List<GameObject>();
         // The rival bus patrols all objects tagged "Point", in the order the scene returns them.
         GameObject[] gameObjects = GameObject.FindGameObjectsWithTag("Point");
         for (int i = 0; i < gameObjects.Length; i++)
         {
-            temPoint.Add(gameObjects[i]);
+            points.Add(gameObjects[i]);
         }
         this.step = 5;
 
         this.car = GameObject.Instantiate(Resources.Load("Prefab/Car5")) as GameObject;
         this.car.tag = "Enemy";
         this.car.transform.position = new Vector3(-1.19f, 0, 3.9f);
-        this.car.GetComponent<CarAI>().pointList = temPoint;
+        this.car.GetComponent<CarAI>().pointList = points;
         this.car.GetComponent<CarAI>().ChangeTarget(shop);
         this.car.transform.Find("HeadCollider").GetComponent<HitScript>().skin = "Small";
         this.car.AddComponent<PeopleNum>();
@@ -532,9 +532,9 @@ public class GuideLevel : BaseSprite
         Debug.Log(link.position + "-----------");
         // Unity screen coordinates start at the bottom left and FairyGUI's at the top left, so y
         // is flipped before GlobalToLocal.
-        Vector3 temPos = GameObject.FindWithTag("listen").GetComponent<Camera>().WorldToScreenPoint(car.transform.position);
-        temPos.y = Screen.height - temPos.y;
-        Vector3 pos = GRoot.inst.GlobalToLocal(temPos);
+        Vector3 screenPos = GameObject.FindWithTag("listen").GetComponent<Camera>().WorldToScreenPoint(car.transform.position);
+        screenPos.y = Screen.height - screenPos.y;
+        Vector3 pos = GRoot.inst.GlobalToLocal(screenPos);
         link.position = pos;
         this.mainView.GetChild("n34").text = "没有载客点了！试着去[color=#FF6600]撞同行[/color]！";
         this.mainView.GetChild("n34").x = link.x;
@@ -544,25 +544,25 @@ public class GuideLevel : BaseSprite
         });
         mainView.GetTransition("t2").Play(delegate ()
         {
-            mainView.onClick.Add(onCl2);
+            mainView.onClick.Add(onRamHintClick);
         });
     }
 
-    private void onCl2()
+    private void onRamHintClick()
     {
-        this.mainView.onClick.Remove(this.onCl2);
+        this.mainView.onClick.Remove(this.onRamHintClick);
         BackMove();
         this.mainView.GetController("c1").selectedIndex = 7;
-        // Only hits after this tap count toward num.
-        EventManager.GetInstance.AddEventListener("hit", NumReduce);
+        // Only hits after this tap count toward hitsLeft.
+        EventManager.GetInstance.AddEventListener("hit", ReduceHitsLeft);
     }
 
     private void BackMove()
     {
-        doOnce(0.1f, BCamera);
+        doOnce(0.1f, BackMoveCamera);
     }
 
-    private void BCamera(object param)
+    private void BackMoveCamera(object param)
     {
         var animation = cameraParent.transform.DOMove(oriCameraPos, 1.5f, false).SetUpdate(true);
         // Play resumes only when the camera has fully returned.
@@ -572,10 +572,10 @@ public class GuideLevel : BaseSprite
         };
     }
 
-    private void NumReduce(object obj)
+    private void ReduceHitsLeft(object obj)
     {
         UnityEngine.Debug.Log("撞击减少");
-        this.num--;
+        this.hitsLeft--;
     }
 
     public Vector3 WorldToUI(Vector3 world, Vector3 pos)
@@ -814,14 +814,14 @@ public class GuideLevel : BaseSprite
         else if (step == 9)
         {
             change = true;
-            if (isK)
+            if (extraShopPending)
             {
             
                 this.shop2 = GameObject.Instantiate(Resources.Load("Prefab/Shop")) as GameObject;
                 this.shop2.transform.position = new Vector3(-1.19f, 0, 3.9f);
                 this.shop2.AddComponent<Game.CrazyBus.Scripts.Shop>();
                 UIManager.GetInstance().addShopValue(shop2, 50);
-                isK = false;
+                extraShopPending = false;
                 UnityEngine.Debug.Log("7878788787");
             }
             else
@@ -830,10 +830,6 @@ public class GuideLevel : BaseSprite
                 Timers.inst.Remove(this.GetPeople);
                 this.onNextGuide20();
             }
-        }
-        else
-        {
-
         }
     }
 
