@@ -92,15 +92,15 @@ public class RuleTests
     }
 
     [Fact]
-    public void OneDayComparesTheDateOnly()
+    public void SameDayComparesTheDateOnly()
     {
         World.PastTutorial();
         var login = UIManager.GetInstance().GetLogin();
-        Assert.True(login.IsOneDay(new DateTime(2024, 5, 1, 0, 0, 1), new DateTime(2024, 5, 1, 23, 59, 59)));
-        Assert.True(login.IsOneDay(new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Utc), new DateTime(2024, 5, 1, 3, 0, 0, DateTimeKind.Local)));
-        Assert.False(login.IsOneDay(new DateTime(2024, 5, 1), new DateTime(2024, 5, 2)));
-        Assert.False(login.IsOneDay(new DateTime(2024, 5, 1), new DateTime(2024, 6, 1)));
-        Assert.False(login.IsOneDay(new DateTime(2024, 5, 1), new DateTime(2023, 5, 1)));
+        Assert.True(login.IsSameDay(new DateTime(2024, 5, 1, 0, 0, 1), new DateTime(2024, 5, 1, 23, 59, 59)));
+        Assert.True(login.IsSameDay(new DateTime(2024, 5, 1, 12, 0, 0, DateTimeKind.Utc), new DateTime(2024, 5, 1, 3, 0, 0, DateTimeKind.Local)));
+        Assert.False(login.IsSameDay(new DateTime(2024, 5, 1), new DateTime(2024, 5, 2)));
+        Assert.False(login.IsSameDay(new DateTime(2024, 5, 1), new DateTime(2024, 6, 1)));
+        Assert.False(login.IsSameDay(new DateTime(2024, 5, 1), new DateTime(2023, 5, 1)));
     }
 
     static Example.Game BootSigned(int signNum)

@@ -14,14 +14,14 @@ namespace Game.CrazyBus.Scripts.UI
         bool isDouble;
         GList list;
         public string[] badWords;
-        GObject[] gc = new GObject[7];
+        GObject[] signMarks = new GObject[7];
 
         int[] indexArr = new int[] { 1, 2, 3, 4, 5, 6, 7 };
 
         bool isGetRank;
-        JsonData jd;
-        List<JsonData> jarr;
-        GameObject g;
+        JsonData rankData;
+        List<JsonData> rankRows;
+        GameObject rewardPreview;
         int coinNum;
         string[] names = new string[] {"公交车","一道绿光","小巴士","小黄车","金橙风暴","红白绝配","装甲车","装甲车-暴雪","装甲车-森林","装甲车-沙漠","巨无霸","巨无霸-改","擎天柱"};
 
@@ -36,7 +36,7 @@ namespace Game.CrazyBus.Scripts.UI
             // missing key parses as DateTime.MinValue, so a first launch always starts unsigned.
             // The stored string comes from DateTime.Now.ToString() in OnClickGet, so writing and
             // parsing must use the same culture format.
-            if (!IsOneDay(DateTime.Now,DateTime.Parse(PlayerPrefs.GetString("SignData", DateTime.MinValue.ToString())))) {
+            if (!IsSameDay(DateTime.Now,DateTime.Parse(PlayerPrefs.GetString("SignData", DateTime.MinValue.ToString())))) {
                 PlayerPrefs.SetInt("isSign", 0);
             }
             Debug.Log("加载UI！！！！！！");
@@ -46,7 +46,7 @@ namespace Game.CrazyBus.Scripts.UI
         /// <summary>
         /// Only the date parts are compared, so time of day and DateTimeKind are ignored.
         /// </summary>
-        public bool IsOneDay(DateTime t1,DateTime t2) {
+        public bool IsSameDay(DateTime t1,DateTime t2) {
             if (t1.Year == t2.Year && t1.Month == t2.Month && t1.Day == t2.Day)
             {
                 return true;
@@ -81,7 +81,7 @@ namespace Game.CrazyBus.Scripts.UI
         }
 
 
-        void FL(object obj) { FirstPlay(); }
+        void AutoFirstPlay(object obj) { FirstPlay(); }
 
         void uiComplete(object _data)
         {
@@ -90,7 +90,7 @@ namespace Game.CrazyBus.Scripts.UI
             // written beforehand, so this happens only once.
             if (!PlayerPrefs.HasKey("FirstLogin")) {
                 PlayerPrefs.SetInt("FirstLogin", 1);
-                Timers.inst.Add(0.1f, 1, FL);
+                Timers.inst.Add(0.1f, 1, AutoFirstPlay);
             }
 
             EventManager.GetInstance.AddEventListener("RankFaild", RankFaild);
@@ -103,14 +103,14 @@ namespace Game.CrazyBus.Scripts.UI
             // missing isNewGuide key defaults to 1, which counts as the guide not being done.
             if (PlayerPrefs.GetInt("isSign") == 0 && PlayerPrefs.GetInt("SignNum") < 7 && PlayerPrefs.GetInt("isNewGuide", 1) == 0)
             {
-                Timers.inst.Add(1, 1, Sig);
+                Timers.inst.Add(1, 1, AutoOpenSign);
 
             }
-            for (int i = 0; i < gc.Length; i++)
+            for (int i = 0; i < signMarks.Length; i++)
             {
-                // The seven sign-in marks are the children named "1" to "7". gc[i] corresponds to
-                // day i+1.
-                gc[i] =  mainView.GetChild(string.Format("{0}", indexArr[i]));
+                // The seven sign-in marks are the children named "1" to "7". signMarks[i]
+                // corresponds to day i+1.
+                signMarks[i] =  mainView.GetChild(string.Format("{0}", indexArr[i]));
             }
             
 
@@ -128,13 +128,13 @@ namespace Game.CrazyBus.Scripts.UI
             mainView.GetChild("playBtn").asCom.GetChild("effectBtn").asGraph.SetNativeObject(new GoWrapper(effectBtn));
 
 
-            GameObject effectBtn1 = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/Title"));
+            GameObject titleEffect = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/Title"));
             // The title effect scales with the screen area relative to 1334x750. At 1334x750 the
             // scale is 132. At 667x375 it is 132 × 0.5 × 0.5 = 33.
-            float num = 132f * (GRoot.inst.height / 750.0f * GRoot.inst.width / 1334.0f);
-            effectBtn1.transform.localScale = new Vector3(num,num,num);
+            float titleScale = 132f * (GRoot.inst.height / 750.0f * GRoot.inst.width / 1334.0f);
+            titleEffect.transform.localScale = new Vector3(titleScale,titleScale,titleScale);
 
-            mainView.GetChild("n47").asCom.GetChild("title").asGraph.SetNativeObject(new GoWrapper(effectBtn1));
+            mainView.GetChild("n47").asCom.GetChild("title").asGraph.SetNativeObject(new GoWrapper(titleEffect));
             #endregion
 
             if (PlayerPrefs.GetString("name", string.Empty) == string.Empty)
@@ -168,13 +168,13 @@ namespace Game.CrazyBus.Scripts.UI
             // The bar runs from 0 to 100. At level 0 with 150 exp it shows 150 / 300 × 100 = 50.
             mainView.GetChild("expBar").asProgress.value = UserManager.GetInstance().getExp() / exps[UserManager.GetInstance().getLevel()] * 100.0f;
             mainView.GetChild("skinUI").onClick.Add(openSkin);
-            GameObject effectBtn2 = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/UIfangkuai"));
-            mainView.GetChild("effect").asGraph.SetNativeObject(new GoWrapper(effectBtn2));
-            GameObject effectBtn3 = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/UIfangkuai"));
-            effectBtn3.transform.localScale = new Vector3(-115.0f, 115.0f, 1);
-            effectBtn3.transform.localPosition = new Vector3(-1, -141.0f, 0);
-            effectBtn3.transform.localEulerAngles = new Vector3(0, 0, -22.291f);; 
-            mainView.GetChild("effect2").asGraph.SetNativeObject(new GoWrapper(effectBtn3));
+            GameObject effect = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/UIfangkuai"));
+            mainView.GetChild("effect").asGraph.SetNativeObject(new GoWrapper(effect));
+            GameObject effect2 = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/UIfangkuai"));
+            effect2.transform.localScale = new Vector3(-115.0f, 115.0f, 1);
+            effect2.transform.localPosition = new Vector3(-1, -141.0f, 0);
+            effect2.transform.localEulerAngles = new Vector3(0, 0, -22.291f);
+            mainView.GetChild("effect2").asGraph.SetNativeObject(new GoWrapper(effect2));
 
 
             mainView.GetChild("n166").text = UserManager.GetInstance().coin.ToString();
@@ -229,15 +229,15 @@ namespace Game.CrazyBus.Scripts.UI
                mainView.GetChild("per3").text = InitGame.per3 + "";
             }
         }
-        void Sig(object obj) {
+        void AutoOpenSign(object obj) {
             OnClickSign();
         }
 
         void InitList(object obj)
         {
             list = mainView.GetChild("n190").asList;
-            list.itemRenderer = ItemRendere;
-            list.numItems = jarr.Count;
+            list.itemRenderer = RenderRankItem;
+            list.numItems = rankRows.Count;
         }
 
         void OnClickRank()
@@ -257,49 +257,49 @@ namespace Game.CrazyBus.Scripts.UI
         void RankSuccess(object obj)
         {
             isGetRank = true;
-            jd = obj as JsonData;
+            rankData = obj as JsonData;
             // "rank" is re-serialised and parsed into a list so that the list renderer can index
             // it. Each entry needs "rank", "name", "num" and "level".
-            jarr = JsonMapper.ToObject<List<JsonData>>(jd["rank"].ToJson());
+            rankRows = JsonMapper.ToObject<List<JsonData>>(rankData["rank"].ToJson());
             #region 刷新排名界面
-            GComponent k = mainView.GetChild("n201").asCom;
-            int index = System.Convert.ToInt32(jd["self"].ToString());
+            GComponent selfRow = mainView.GetChild("n201").asCom;
+            int index = System.Convert.ToInt32(rankData["self"].ToString());
             // The player's own rank is printed only for positions 1 to 20. Anything else,
             // including 0 or a negative value, shows "--".
             if (index <= 20 && index > 0)
             {
                 Debug.Log("DIYI");
-                k.GetChild("numTf").text = jd["self"].ToString();
+                selfRow.GetChild("numTf").text = rankData["self"].ToString();
             }
-            else { Debug.Log("DIER"); k.GetChild("numTf").text = "--"; }
+            else { Debug.Log("DIER"); selfRow.GetChild("numTf").text = "--"; }
 
-            k.GetChild("nameTf").text = UserManager.GetInstance().getName();
-            k.GetChild("num").text = UserManager.GetInstance().getPoint().ToString();
-            k.GetChild("icon").asCom.GetController("c1").selectedIndex = UserManager.GetInstance().getLevel();
+            selfRow.GetChild("nameTf").text = UserManager.GetInstance().getName();
+            selfRow.GetChild("num").text = UserManager.GetInstance().getPoint().ToString();
+            selfRow.GetChild("icon").asCom.GetController("c1").selectedIndex = UserManager.GetInstance().getLevel();
 
             list = mainView.GetChild("n190").asList;
-            list.itemRenderer = ItemRendere;
-            list.numItems = jarr.Count;
+            list.itemRenderer = RenderRankItem;
+            list.numItems = rankRows.Count;
 
             #endregion
 
 
         }
 
-        void ItemRendere(int index,GObject obj)
+        void RenderRankItem(int index,GObject obj)
         {
-            GComponent k = obj.asCom;
+            GComponent row = obj.asCom;
             // The player's own row is found by comparing rank strings with "self" and is
             // highlighted with controller index 0.
-            if (jd["self"].ToString() == jarr[index]["rank"].ToString())
+            if (rankData["self"].ToString() == rankRows[index]["rank"].ToString())
             {
-                k.GetController("c1").selectedIndex = 0;
+                row.GetController("c1").selectedIndex = 0;
             }
-            else { k.GetController("c1").selectedIndex = 1; }
-            k.GetChild("numTf").text = jarr[index]["rank"].ToString();
-            k.GetChild("nameTf").text = jarr[index]["name"].ToString();
-            k.GetChild("num").text = jarr[index]["num"].ToString();
-            k.GetChild("icon").asCom.GetController("c1").selectedIndex =System.Convert.ToInt32(jarr[index]["level"].ToString());
+            else { row.GetController("c1").selectedIndex = 1; }
+            row.GetChild("numTf").text = rankRows[index]["rank"].ToString();
+            row.GetChild("nameTf").text = rankRows[index]["name"].ToString();
+            row.GetChild("num").text = rankRows[index]["num"].ToString();
+            row.GetChild("icon").asCom.GetController("c1").selectedIndex =System.Convert.ToInt32(rankRows[index]["level"].ToString());
         }
 
         void openAd(EventContext context) {
@@ -440,51 +440,51 @@ namespace Game.CrazyBus.Scripts.UI
             List<int> index = (List<int>)obj;
             mainView.GetController("c3").selectedIndex = 1;
             Debug.Log("gongongognogno" + index[0]);
-            GameObject effectBtn;
+            GameObject preview;
             // index[0] is a zero-based skin index into names and SkinUI.skins. Indices 0–5 use the
             // base prefab, 6–9 use "_g", 10–11 use "_y1", and 12 or above use "_r".
             if (index[0] + 1 < 7)
             {
-                effectBtn = ResLoadManager.getRes("Prefab/Car5Skin");
+                preview = ResLoadManager.getRes("Prefab/Car5Skin");
             }
             else if(index[0] + 1 == 7)
             {
-                effectBtn = ResLoadManager.getRes("Prefab/Car5Skin_g");
+                preview = ResLoadManager.getRes("Prefab/Car5Skin_g");
             }
             else if (index[0] + 1 == 8)
             {
-                effectBtn = ResLoadManager.getRes("Prefab/Car5Skin_g");
+                preview = ResLoadManager.getRes("Prefab/Car5Skin_g");
             }
             else if (index[0] + 1 == 9)
             {
-                effectBtn = ResLoadManager.getRes("Prefab/Car5Skin_g");
+                preview = ResLoadManager.getRes("Prefab/Car5Skin_g");
             }
             else if (index[0] + 1 == 10)
             {
-                effectBtn = ResLoadManager.getRes("Prefab/Car5Skin_g");
+                preview = ResLoadManager.getRes("Prefab/Car5Skin_g");
             }
             else if (index[0] + 1 == 11)
             {
-                effectBtn = ResLoadManager.getRes("Prefab/Car5Skin_y1");
+                preview = ResLoadManager.getRes("Prefab/Car5Skin_y1");
             }
             else if (index[0] + 1 == 12)
             {
-                effectBtn = ResLoadManager.getRes("Prefab/Car5Skin_y1");
+                preview = ResLoadManager.getRes("Prefab/Car5Skin_y1");
             }
             else
             {
-                effectBtn = ResLoadManager.getRes("Prefab/Car5Skin_r");
+                preview = ResLoadManager.getRes("Prefab/Car5Skin_r");
             }
-            Debug.Log(effectBtn.name);
-            effectBtn.transform.Find("bcar").gameObject.SetActive(true);
-            effectBtn.transform.Find("scar").gameObject.SetActive(false);
+            Debug.Log(preview.name);
+            preview.transform.Find("bcar").gameObject.SetActive(true);
+            preview.transform.Find("scar").gameObject.SetActive(false);
 
-            effectBtn.transform.localScale = new Vector3(35, 35, 35);
+            preview.transform.localScale = new Vector3(35, 35, 35);
 
-            effectBtn.transform.localPosition = new Vector3(178.0f, -297, 1000);
-            effectBtn.transform.localEulerAngles = new Vector3(17.492f, -509.982f, 9.852f);
-            effectBtn.transform.Find("bcar").gameObject.GetComponent<RotateListen>().enabled = true;
-            effectBtn.transform.Find("jiesuo").gameObject.SetActive(true);
+            preview.transform.localPosition = new Vector3(178.0f, -297, 1000);
+            preview.transform.localEulerAngles = new Vector3(17.492f, -509.982f, 9.852f);
+            preview.transform.Find("bcar").gameObject.GetComponent<RotateListen>().enabled = true;
+            preview.transform.Find("jiesuo").gameObject.SetActive(true);
             mainView.GetChild("n189").text = names[index[0]];
             mainView.GetChild("n177").visible = false;
             mainView.GetChild("n180").visible = false;
@@ -505,87 +505,87 @@ namespace Game.CrazyBus.Scripts.UI
             // Each channel is 168/255 ≈ 0.6588, which darkens the preview material to a uniform
             // grey.
             colorMat.SetColor("_Color",new Color(0.65882352941f, 0.65882352941f, 0.65882352941f));
-            effectBtn.transform.Find("bcar/bcar").GetComponent<MeshRenderer>().material = colorMat;
+            preview.transform.Find("bcar/bcar").GetComponent<MeshRenderer>().material = colorMat;
             // A nonzero index[1] shows n93. beginGame reads n93's visibility to mark the race as a
             // trial via "isTry".
             if (index[1] == 0) mainView.GetChild("n93").visible = false;
             else mainView.GetChild("n93").visible = true;
-            mainView.GetChild("n91").asGraph.SetNativeObject(new GoWrapper(effectBtn));
+            mainView.GetChild("n91").asGraph.SetNativeObject(new GoWrapper(preview));
             mainView.GetChild("ljjs").asCom.onClick.Add(beginGame);
         }
 
-        void AcquireQD(int day)
+        void AcquireSignSkin(int day)
         {
             mainView.GetController("c3").selectedIndex = 1;
-            GameObject effectBtn;
+            GameObject preview;
             Material colorMat;
             if (day == 3) {
-                effectBtn = ResLoadManager.getRes("Prefab/Car5Skin_y1");
+                preview = ResLoadManager.getRes("Prefab/Car5Skin_y1");
                 colorMat = Resources.Load<Material>("Material/car1_y/car1_y");
-                effectBtn.transform.Find("bcar").gameObject.GetComponent<RotateListen>().enabled = true;
-                effectBtn.transform.Find("jiesuo").gameObject.SetActive(true);
+                preview.transform.Find("bcar").gameObject.GetComponent<RotateListen>().enabled = true;
+                preview.transform.Find("jiesuo").gameObject.SetActive(true);
                 mainView.GetChild("n189").text = "巨无霸";
             } else if (day == 7) {
-                effectBtn = ResLoadManager.getRes("Prefab/Car5Skin_r");
+                preview = ResLoadManager.getRes("Prefab/Car5Skin_r");
                 colorMat = Resources.Load<Material>("Material/car2_r/car2_r");
-                effectBtn.transform.Find("bcar").gameObject.GetComponent<RotateListen>().enabled = true;
-                effectBtn.transform.Find("jiesuo").gameObject.SetActive(true);
+                preview.transform.Find("bcar").gameObject.GetComponent<RotateListen>().enabled = true;
+                preview.transform.Find("jiesuo").gameObject.SetActive(true);
                 mainView.GetChild("n189").text = "擎天柱";
-            } else { effectBtn = ResLoadManager.getRes("Prefab/Car5Skin_y1"); colorMat = Resources.Load<Material>("Material/car2_r/car2_r"); };
+            } else { preview = ResLoadManager.getRes("Prefab/Car5Skin_y1"); colorMat = Resources.Load<Material>("Material/car2_r/car2_r"); }
             
-            Debug.Log(effectBtn.name);
-            effectBtn.transform.Find("bcar").gameObject.SetActive(true);
-            effectBtn.transform.Find("scar").gameObject.SetActive(false);
-            effectBtn.transform.localScale = new Vector3(35, 35, 35);
-            effectBtn.transform.localPosition = new Vector3(178.0f, -297, 1000);
-            effectBtn.transform.localEulerAngles = new Vector3(17.492f, -509.982f, 9.852f);
+            Debug.Log(preview.name);
+            preview.transform.Find("bcar").gameObject.SetActive(true);
+            preview.transform.Find("scar").gameObject.SetActive(false);
+            preview.transform.localScale = new Vector3(35, 35, 35);
+            preview.transform.localPosition = new Vector3(178.0f, -297, 1000);
+            preview.transform.localEulerAngles = new Vector3(17.492f, -509.982f, 9.852f);
             colorMat.SetColor("_Color", new Color(0.65882352941f, 0.65882352941f, 0.65882352941f));
-            effectBtn.transform.Find("bcar/bcar").GetComponent<MeshRenderer>().material = colorMat;
+            preview.transform.Find("bcar/bcar").GetComponent<MeshRenderer>().material = colorMat;
             mainView.GetChild("n93").visible = false;
-            mainView.GetChild("n91").asGraph.SetNativeObject(new GoWrapper(effectBtn));
+            mainView.GetChild("n91").asGraph.SetNativeObject(new GoWrapper(preview));
             mainView.GetChild("ljjs").asCom.onClick.Add(beginGame);
             
         }
 
-        void AcquireQDJB(int day,int coin) {
+        void AcquireSignCoin(int day,int coin) {
             mainView.GetController("c3").selectedIndex = 1;
-            GameObject effectBtn;
+            GameObject preview;
             if (day == 1)
             {
-                effectBtn = ResLoadManager.getRes("Prefab/jingbi3");
+                preview = ResLoadManager.getRes("Prefab/jingbi3");
                 mainView.GetChild("n189").text = "x100";
             }
             else if (day == 2)
             {
-                effectBtn = ResLoadManager.getRes("Prefab/jingbi3");
+                preview = ResLoadManager.getRes("Prefab/jingbi3");
                 mainView.GetChild("n189").text = "x100";
             }
             else if (day == 4)
             {
-                effectBtn = ResLoadManager.getRes("Prefab/jingbi3");
+                preview = ResLoadManager.getRes("Prefab/jingbi3");
                 mainView.GetChild("n189").text = "x100";
             }
             else if (day == 5)
             {
-                effectBtn = ResLoadManager.getRes("Prefab/jingbi4");
+                preview = ResLoadManager.getRes("Prefab/jingbi4");
                 mainView.GetChild("n189").text = "x500";
             }
             else if (day == 6)
             {
-                effectBtn = ResLoadManager.getRes("Prefab/jingbi4");
+                preview = ResLoadManager.getRes("Prefab/jingbi4");
                 mainView.GetChild("n189").text = "x500";
             }
-            else { effectBtn = ResLoadManager.getRes("Prefab/Car5Skin_y1"); }
+            else { preview = ResLoadManager.getRes("Prefab/Car5Skin_y1"); }
             
 
-            Debug.Log(effectBtn.name);
-            effectBtn.transform.Find("quan").gameObject.SetActive(true);
-            effectBtn.transform.localScale = new Vector3(200, 200, 200);
-            effectBtn.transform.localPosition = new Vector3(178.0f, -297, 1000);
-            effectBtn.transform.localEulerAngles = new Vector3(17.492f, -509.982f, 9.852f);
+            Debug.Log(preview.name);
+            preview.transform.Find("quan").gameObject.SetActive(true);
+            preview.transform.localScale = new Vector3(200, 200, 200);
+            preview.transform.localPosition = new Vector3(178.0f, -297, 1000);
+            preview.transform.localEulerAngles = new Vector3(17.492f, -509.982f, 9.852f);
 
             mainView.GetChild("n93").visible = false;
-            mainView.GetChild("n91").asGraph.SetNativeObject(new GoWrapper(effectBtn));
+            mainView.GetChild("n91").asGraph.SetNativeObject(new GoWrapper(preview));
             mainView.GetChild("ljjs").visible = false;
             // isDouble is cleared once it has been used to show the double button. Every later
             // reward therefore needs a fresh "ready_success" event before it can offer the ad
@@ -601,12 +601,12 @@ namespace Game.CrazyBus.Scripts.UI
             mainView.GetChild("n177").onClick.Add(() => {
                 ADManager.Instance.OpenAd("double_mfzs");
 
-                // The preview object is kept in g so that DoubleAward can destroy it once the
-                // video succeeds.
-                g = effectBtn;
+                // The preview object is kept in rewardPreview so that DoubleAward can destroy it
+                // once the video succeeds.
+                rewardPreview = preview;
             });
             mainView.GetChild("n180").onClick.Add(() => {
-                Skip(effectBtn);
+                Skip(preview);
                 ADManager.Instance.TJCustomEvent("rewards_skip", "金币-点击继续");
 
             });
@@ -617,12 +617,12 @@ namespace Game.CrazyBus.Scripts.UI
         /// <summary>
         /// coinNum was already added once in GetAward, so adding it again here doubles the reward.
         /// On day 5, for example, 500 is granted at claim time and 500 more after the video, for
-        /// 1000 in total. This relies on GetAward setting coinNum before AcquireQDJB runs.
+        /// 1000 in total. This relies on GetAward setting coinNum before AcquireSignCoin runs.
         /// </summary>
         void DoubleAward() {
             UserManager.GetInstance().AddCoin(coinNum);
             mainView.GetController("c3").selectedIndex = 0;
-            GameObject.Destroy(g);
+            GameObject.Destroy(rewardPreview);
             ADManager.Instance.TJCustomEvent("rewards_double", "金币 - 双倍领取");
             UpdateCoinUI();
         }
@@ -709,11 +709,11 @@ namespace Game.CrazyBus.Scripts.UI
             // expected to stay between 0 and 7 here.
             for (int i = 0; i < index; i++)
             {
-                gc[i].visible = true;
+                signMarks[i].visible = true;
             }
             for (int i = index; i < 7; i++)
             {
-                gc[i].visible = false;
+                signMarks[i].visible = false;
             }
             // The claim button appears only while today is unsigned and fewer than 7 days have
             // been claimed. Otherwise the claimed state is shown instead.
@@ -733,38 +733,38 @@ namespace Game.CrazyBus.Scripts.UI
             switch (index) {
                 case 1: UserManager.GetInstance().AddCoin(100);
                     coinNum = 100;
-                    AcquireQDJB(index, coinNum);
+                    AcquireSignCoin(index, coinNum);
                     mainView.GetController("c4").selectedIndex = 0;
                     break;
                 case 2: UserManager.GetInstance().AddCoin(100);
                     coinNum = 100;
-                    AcquireQDJB(index, coinNum);
+                    AcquireSignCoin(index, coinNum);
                     mainView.GetController("c4").selectedIndex = 0;
                     break;
                 // Skin 10 is both unlocked and equipped. Its name, "巨无霸", matches names[10].
                 case 3: UserManager.GetInstance().unlockSkin(10);
                     UserManager.GetInstance().setCurrentSkin(10);
-                    AcquireQD(3);
+                    AcquireSignSkin(3);
                     break;
                 case 4: UserManager.GetInstance().AddCoin(100);
                     coinNum = 100;
-                    AcquireQDJB(index, coinNum);
+                    AcquireSignCoin(index, coinNum);
                     mainView.GetController("c4").selectedIndex = 0;
                     break;
                 case 5: UserManager.GetInstance().AddCoin(500);
                     coinNum = 500;
-                    AcquireQDJB(index, coinNum);
+                    AcquireSignCoin(index, coinNum);
                     mainView.GetController("c4").selectedIndex = 0;
                     break;
                 case 6: UserManager.GetInstance().AddCoin(500);
                     coinNum = 500;
-                    AcquireQDJB(index, coinNum);
+                    AcquireSignCoin(index, coinNum);
                     mainView.GetController("c4").selectedIndex = 0;
                     break;
                 // Skin 12 is both unlocked and equipped. Its name, "擎天柱", matches names[12].
                 case 7: UserManager.GetInstance().unlockSkin(12);
                     UserManager.GetInstance().setCurrentSkin(12);
-                    AcquireQD(7);
+                    AcquireSignSkin(7);
                     break;
             }
         }
