@@ -47,8 +47,3 @@ namespace UnityEngine
         }
     }
 }
-
-namespace UnityEngine.UI
-{
-    // The engine's UI namespace, named by LoginUI's using line; nothing from it is used.
-}
