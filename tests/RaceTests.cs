@@ -24,7 +24,7 @@ public class RaceTests
         }, 5));
         Assert.Equal(new[] { "1/6已就位", "2/6已就位", "3/6已就位", "4/6已就位", "5/6已就位", "6/6已就位" }, counts);
         Assert.Equal(5, heads.Distinct().Count());
-        Assert.All(heads, url => Assert.Contains(url, FightUI.names));
+        Assert.All(heads, url => Assert.Contains(url, FightUI.headIcons));
 
         Assert.NotNull(GameObject.Find("MyCar"));
         Assert.Equal(5, GameObject.FindGameObjectsWithTag("Enemy").Length);

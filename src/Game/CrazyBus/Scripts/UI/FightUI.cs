@@ -11,7 +11,7 @@ namespace Game.CrazyBus.Scripts.UI
     public class FightUI : BaseSprite
     {
         /// <summary>Head icons of the opponents; MatchUI shows five of them.</summary>
-        public static List<string> names = new List<string>
+        public static List<string> headIcons = new List<string>
         {
             "ui://UI_CrazyBus/head1", "ui://UI_CrazyBus/head2", "ui://UI_CrazyBus/head3", "ui://UI_CrazyBus/head4",
             "ui://UI_CrazyBus/head5", "ui://UI_CrazyBus/head6", "ui://UI_CrazyBus/head7", "ui://UI_CrazyBus/head8"

@@ -7,8 +7,8 @@ using System.Collections.Generic;
 namespace Game.CrazyBus.Scripts.UI
 {
     /// <summary>
-    /// Matchmaking screen: fills five opponent slots one at a time with random names, then disposes
-    /// itself and dispatches "MatchBegin".
+    /// Matchmaking screen: fills five opponent slots one at a time with random head icons, then
+    /// disposes itself and dispatches "MatchBegin".
     /// </summary>
     public class MatchUI : BaseSprite
     {
@@ -25,23 +25,23 @@ namespace Game.CrazyBus.Scripts.UI
 
 		void showMatch()
 		{
-			headArr = new List<string> (FightUI.names.ToArray ());
+			heads = new List<string> (FightUI.headIcons.ToArray ());
             mainView.GetController("c1").selectedIndex = 1;
 			// Slot numbers 1..5 are shuffled so the opponents appear in a random slot order; the
 			// player's own slot is not in this list.
-			array = new int[]{ 1, 2, 3, 4, 5 };
-            Shuffle(array);
+			slots = new int[]{ 1, 2, 3, 4, 5 };
+            Shuffle(slots);
             float wait = Random.Range(0.1f, 0.4f);
             doOnce(wait, setHead);
 		}
 
-		private List<string> headArr;
+		private List<string> heads;
 		private int count = 0;
-        int[] array;
+        int[] slots;
 
         void setHead(object param)
 		{
-			mainView.GetChild ("icon" + array[count]).asLoader.url = DW.MathUtil.randomRemove<string>(headArr);
+			mainView.GetChild ("icon" + slots[count]).asLoader.url = DW.MathUtil.randomRemove<string>(heads);
 			count ++;
 			// The counter starts from the player's slot, so after the first opponent it reads 2/6
 			// and after the fifth 6/6.
@@ -65,7 +65,7 @@ namespace Game.CrazyBus.Scripts.UI
             EventManager.GetInstance.DispatchEvent("MatchBegin");
         }
 
-        private static System.Random r = new System.Random();
+        private static System.Random random = new System.Random();
         /// <summary>
         /// Fisher-Yates shuffle, in place; a list of zero or one elements is left unchanged.
         /// </summary>
@@ -73,7 +73,7 @@ namespace Game.CrazyBus.Scripts.UI
         {
             for (int i = deck.Count - 1; i > 0; i--)
             {
-                int n = r.Next(i + 1);
+                int n = random.Next(i + 1);
                 var temp = deck[i];
                 deck[i] = deck[n];
                 deck[n] = temp;
