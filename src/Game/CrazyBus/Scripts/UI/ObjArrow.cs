@@ -28,11 +28,11 @@ namespace Game.CrazyBus.Scripts.UI
 
         public Vector3 onScreenPositionOffset = new Vector3(0f, 0.2f, 0f);
         public float offScreenPositionOffset = 0.7f;
-        int copIndex;
+        int basePage;
 
         float lastUpdateTime = 0;
 
-		public ObjArrow(GameObject obj,GComponent mainView,int indexs,string name,int num=0)
+		public ObjArrow(GameObject obj,GComponent mainView,int iconIndex,string name,int num=0)
 		{
 			
 			target = obj;
@@ -42,7 +42,7 @@ namespace Game.CrazyBus.Scripts.UI
 
             mainView.GetChild("arrow").asCom.AddChild(arrow);
 
-			arrow.GetChild("icon").asCom.GetController("c1").selectedIndex = indexs;
+			arrow.GetChild("icon").asCom.GetController("c1").selectedIndex = iconIndex;
 
 			arrow.GetChild ("nameTf").text = name;
 
@@ -71,7 +71,7 @@ namespace Game.CrazyBus.Scripts.UI
 			}
 
 			// Saved so the page can be restored after the cop page 3 has been shown on screen.
-			copIndex = arrow.GetController("c1").selectedIndex;
+			basePage = arrow.GetController("c1").selectedIndex;
 
             count = 0;
 
@@ -181,13 +181,13 @@ namespace Game.CrazyBus.Scripts.UI
                 }
                 else
                 {
-                    arrow.GetController("c1").selectedIndex = copIndex;
+                    arrow.GetController("c1").selectedIndex = basePage;
                 }
 
                 isScreen = true;
 			} else {
                 //OffScreen
-                arrow.GetController("c1").selectedIndex = copIndex;
+                arrow.GetController("c1").selectedIndex = basePage;
                 isScreen = false;
                 arrow.GetChild("icon").visible = true;
 
