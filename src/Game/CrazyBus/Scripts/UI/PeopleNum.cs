@@ -98,15 +98,15 @@ namespace Game.CrazyBus.Scripts.UI
             // spawns one figure per 5 passengers.
             if (deleteCount == 5)
             {
-                GameObject com = DW.MathUtil.randomRemove<GameObject>(peopleList);
-                com.transform.DOScale(0, 0.25f).SetEase(Ease.InBack).OnComplete(delegate()
+                GameObject figure = DW.MathUtil.randomRemove<GameObject>(peopleList);
+                figure.transform.DOScale(0, 0.25f).SetEase(Ease.InBack).OnComplete(delegate()
                                {
-                                   MyCallback(com);
+                                   DestroyFigure(figure);
                                });
                 deleteCount = 0;
             }
         }
-        void MyCallback(GameObject obj)
+        void DestroyFigure(GameObject obj)
         {
             Destroy(obj);
         }
@@ -235,10 +235,10 @@ namespace Game.CrazyBus.Scripts.UI
         public void setPeople()
         {
             // One figure per 5 passengers, rounded down; for example num 23 spawns 4 figures.
-            int tol = (int)num / 5;
-            for (int i = 0; i < tol; i++)
+            int figures = (int)num / 5;
+            for (int i = 0; i < figures; i++)
             {
-                int nums = Random.Range(1, 6);
+                int humanIndex = Random.Range(1, 6);
                 Vector2 localPointInCircle = Vector2.zero;
                 // The spread radius is chosen only for exact counts 30, 50, 80, 100 and 150; any
                 // other count puts all figures on one point.
@@ -262,12 +262,12 @@ namespace Game.CrazyBus.Scripts.UI
                 // along z.
                 Vector3 outsidePointInCircle = new Vector3(localPointInCircle.x, 0.03f, localPointInCircle.y - 0.25f);
 
-                GameObject go2 = ResLoadManager.getRes("Prefab/human" + nums);
-                go2.transform.parent = objArrow.target.transform;
-                go2.transform.position = objArrow.target.transform.position + outsidePointInCircle;
-                go2.transform.Find("human").gameObject.AddComponent<RandomPlayAni>().playAni();
+                GameObject figure = ResLoadManager.getRes("Prefab/human" + humanIndex);
+                figure.transform.parent = objArrow.target.transform;
+                figure.transform.position = objArrow.target.transform.position + outsidePointInCircle;
+                figure.transform.Find("human").gameObject.AddComponent<RandomPlayAni>().playAni();
 
-                peopleList.Add(go2);
+                peopleList.Add(figure);
             }
         }
     }
