@@ -25,14 +25,14 @@ namespace Game.CrazyBus.Scripts.UI
         private float[] exps = { 300, 400, 550, 800, 999999 };//经验值
         private List<GameObject> rankList;//排行榜
         private GameObject mycar;
-        private int count;
-        private int temp;
+        private int myIndex;
+        private int expAward;
         private float currentExp;
         private int playNum;
         private int playNum2;
         private int perNum = 10;
         private int currentLevel = 1;
-        private bool flag;
+        private bool altRow;
         private GComponent myItem;
         private int myScore;
         private Sequence mScoreSequence;
@@ -44,31 +44,31 @@ namespace Game.CrazyBus.Scripts.UI
         public ResultUI(List<GameObject> rankList,GameObject mycar)
         {
             EventManager.GetInstance.AddEventListener("level_fail_mfzs_ready_success", Success);
-            EventManager.GetInstance.AddEventListener("level_fail_mfzs_ready_fail", Faild);
+            EventManager.GetInstance.AddEventListener("level_fail_mfzs_ready_fail", Fail);
 
             EventManager.GetInstance.AddEventListener("level_fail_mfzs_video_success", Success2);
-            EventManager.GetInstance.AddEventListener("level_fail_mfzs_video_fail", Faild2);
+            EventManager.GetInstance.AddEventListener("level_fail_mfzs_video_fail", Fail2);
 
 
             UserManager.GetInstance().gameCount++;
             this.rankList = rankList;
             this.mycar = mycar;
 
-            // If mycar is not in the list, count stays 0 and the player is treated as first. If it
-            // appears twice, the last match wins.
+            // If mycar is not in the list, myIndex stays 0 and the player is treated as first. If
+            // it appears twice, the last match wins.
             for(int i=0;i<rankList.Count;i++)
             {
                 if(rankList[i] == mycar)
                 {
-                    count = i;
+                    myIndex = i;
                 }
             }
 
-            // isLost is only updated after at least one game has been counted. count > 1 means
+            // isLost is only updated after at least one game has been counted. myIndex > 1 means
             // third place or worse.
             if(UserManager.GetInstance().totalGame>=1)
             {
-                if (count > 1)
+                if (myIndex > 1)
                 {
                     UserManager.GetInstance().isLost = true;
                 }
@@ -97,7 +97,7 @@ namespace Game.CrazyBus.Scripts.UI
             ADManager.Instance.TJCustomEvent("end_video", "扣分提示-免扣分");
             mainView.GetChild("n70").visible = true;
 		}	
-		void Faild(object obj)
+		void Fail(object obj)
 		{
             mainView.GetChild("n70").visible = false;
 		}
@@ -113,7 +113,7 @@ namespace Game.CrazyBus.Scripts.UI
             UserManager.GetInstance().addExp(-ResultExp(currentLevel, rankList.IndexOf(mycar)+ 1));
             mainView.GetChild("n70").visible = false;
 		}	
-		void Faild2(object obj)
+		void Fail2(object obj)
 		{
             mainView.GetChild("n70").visible = false;
 		}
@@ -148,22 +148,22 @@ namespace Game.CrazyBus.Scripts.UI
             Debug.Log("之后经验：：" + UserManager.GetInstance().getExp());
             Debug.Log("之后段位：：" + UserManager.GetInstance().getLevel());
 
-            temp = ResultExp(currentLevel, rankList.IndexOf(mycar) + 1);
+            expAward = ResultExp(currentLevel, rankList.IndexOf(mycar) + 1);
 
             mainView.GetChild("rankList").asList.itemRenderer = RenderListItem;
             mainView.GetChild("rankList").asList.numItems = rankList.Count;
 
-            // count == 0 is first place, which counts toward total wins.
-            if(count == 0)
+            // myIndex == 0 is first place, which counts toward total wins.
+            if(myIndex == 0)
             {
                 UserManager.GetInstance().setTotalFirst();
             }
 
             // Controller pages 0 to 2 are the podium places. Every place from fourth down shares
             // page 3.
-            if(count<3)
+            if(myIndex<3)
             {
-                mainView.GetChild("count").asCom.GetController("c1").selectedIndex = count;
+                mainView.GetChild("count").asCom.GetController("c1").selectedIndex = myIndex;
             }
             else
             {
@@ -171,13 +171,13 @@ namespace Game.CrazyBus.Scripts.UI
             }
 
 
-            mainView.GetChild("n57").text = "当局收入:"+ResultCoin(count+1).ToString();
+            mainView.GetChild("n57").text = "当局收入:"+ResultCoin(myIndex+1).ToString();
 
             // Analytics events are only sent for the first ten games. Places 1 and 2 go in one
             // bucket, and everything else goes in the other.
             if (UserManager.GetInstance().totalGame<11)
             {
-                if(count<2)
+                if(myIndex<2)
                 {
                     ADManager.Instance.TJCustomEvent("level" + UserManager.GetInstance().totalGame + "_rank1", "第" + UserManager.GetInstance().totalGame + "关排名第一、二名");
                 }
@@ -231,7 +231,7 @@ namespace Game.CrazyBus.Scripts.UI
 
             mainView.GetChild("history").visible = false;
 
-            mainView.GetChild("count").asCom.GetChild("n30").text = (count + 1) + "";
+            mainView.GetChild("count").asCom.GetChild("n30").text = (myIndex + 1) + "";
             // Both parts come from the level after this race's experience was applied.
             mainView.GetChild("level").text = "Lv." + UserManager.GetInstance().getLevel() + title[UserManager.GetInstance().getLevel()];
 			mainView.GetChild("n60").text = string.Format("今天累积帮助[color=#00CC00]{0}[/color]人避免上班迟到！", UserManager.GetInstance().totalPeopleToday);
@@ -348,10 +348,10 @@ namespace Game.CrazyBus.Scripts.UI
         private void onReplay(EventContext context)
         {
             EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_ready_success", Success);
-            EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_ready_fail", Faild);
+            EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_ready_fail", Fail);
 
             EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_success", Success2);
-            EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_fail", Faild2);
+            EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_fail", Fail2);
             dispose();
             EventManager.GetInstance.DispatchEvent("onReplay", null);
         }
@@ -365,10 +365,10 @@ namespace Game.CrazyBus.Scripts.UI
             ADManager.Instance.TJCustomEvent("end_continue", "结算界面-继续");
             EventManager.GetInstance.DispatchEvent("onBackHome", null);
             EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_ready_success", Success);
-            EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_ready_fail", Faild);
+            EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_ready_fail", Fail);
 
             EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_success", Success2);
-            EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_fail", Faild2);
+            EventManager.GetInstance.RemoveEventListener("level_fail_mfzs_video_fail", Fail2);
             dispose();
         }
 
@@ -377,7 +377,7 @@ namespace Game.CrazyBus.Scripts.UI
         /// into the next level. For example, 301 exp at level 0 becomes 1 exp at level 1 against
         /// 400.
         /// </summary>
-        private void tweenValue2(System.Object data)
+        private void levelUp(System.Object data)
         {
 
             GameObject effect = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/guangtiao"));
@@ -425,30 +425,30 @@ namespace Game.CrazyBus.Scripts.UI
 
 
 
-            GameObject effect2 = ResLoadManager.getRes("Prefab/tuowei");
+            GameObject trail = ResLoadManager.getRes("Prefab/tuowei");
 
             // The effect scales with screen area relative to 1334x750. At exactly that size the
             // scale is 132, and at 2668x1500 it is 528.
-            float finalScale2 = 132f * ((GRoot.inst.height / 750f) * (GRoot.inst.width / 1334f));
-            effect2.transform.localScale = new Vector3(finalScale2, finalScale2, finalScale2);
-            GComponent gCom = UIPackage.CreateObject("UI_CrazyBus", "ExpEffect") as GComponent;
+            float trailScale = 132f * ((GRoot.inst.height / 750f) * (GRoot.inst.width / 1334f));
+            trail.transform.localScale = new Vector3(trailScale, trailScale, trailScale);
+            GComponent particle = UIPackage.CreateObject("UI_CrazyBus", "ExpEffect") as GComponent;
             
-            mainView.AddChild(gCom);
+            mainView.AddChild(particle);
             // Starts at the player's row and flies to the level icon. Both points are converted
             // into GRoot coordinates so they share one space.
-            Vector2 gVec = myItem.GetChild("n10").LocalToGlobal(Vector2.zero);
-            Vector2 gVec2 = GRoot.inst.GlobalToLocal(gVec);
+            Vector2 globalPos = myItem.GetChild("n10").LocalToGlobal(Vector2.zero);
+            Vector2 localPos = GRoot.inst.GlobalToLocal(globalPos);
 
-            gCom.x = gVec2.x - 10;
-            gCom.y = gVec2.y - 20;
+            particle.x = localPos.x - 10;
+            particle.y = localPos.y - 20;
 
             //SetNativeObject
-            gCom.GetChild("effect").asGraph.SetNativeObject(new GoWrapper(effect2));
-            gVec = mainView.GetChild("icon1").LocalToGlobal(Vector2.zero);
-            gVec2 = GRoot.inst.GlobalToLocal(gVec);
-            gVec2.x -= 10;
-            gVec2.y -= 20;
-            gCom.TweenMove(gVec2, 0.5f).OnComplete(hideEffect);
+            particle.GetChild("effect").asGraph.SetNativeObject(new GoWrapper(trail));
+            globalPos = mainView.GetChild("icon1").LocalToGlobal(Vector2.zero);
+            localPos = GRoot.inst.GlobalToLocal(globalPos);
+            localPos.x -= 10;
+            localPos.y -= 20;
+            particle.TweenMove(localPos, 0.5f).OnComplete(hideEffect);
 
             AudioManager.instance.playCarry();
 
@@ -469,26 +469,26 @@ namespace Game.CrazyBus.Scripts.UI
 
 
 
-            GameObject effect2 = ResLoadManager.getRes("Prefab/tuowei");
+            GameObject trail = ResLoadManager.getRes("Prefab/tuowei");
 
-            float finalScale2 = 132f * ((GRoot.inst.height / 750f) * (GRoot.inst.width / 1334f));
-            effect2.transform.localScale = new Vector3(finalScale2, finalScale2, finalScale2);
-            GComponent gCom = UIPackage.CreateObject("UI_CrazyBus", "ExpEffect") as GComponent;
+            float trailScale = 132f * ((GRoot.inst.height / 750f) * (GRoot.inst.width / 1334f));
+            trail.transform.localScale = new Vector3(trailScale, trailScale, trailScale);
+            GComponent particle = UIPackage.CreateObject("UI_CrazyBus", "ExpEffect") as GComponent;
 
-            mainView.AddChild(gCom);
-            Vector2 gVec = myItem.GetChild("n10").LocalToGlobal(Vector2.zero);
-            Vector2 gVec2 = GRoot.inst.GlobalToLocal(gVec);
+            mainView.AddChild(particle);
+            Vector2 globalPos = myItem.GetChild("n10").LocalToGlobal(Vector2.zero);
+            Vector2 localPos = GRoot.inst.GlobalToLocal(globalPos);
 
-            gCom.x = gVec2.x - 10;
-            gCom.y = gVec2.y - 20;
+            particle.x = localPos.x - 10;
+            particle.y = localPos.y - 20;
 
             //SetNativeObject
-            gCom.GetChild("effect").asGraph.SetNativeObject(new GoWrapper(effect2));
-            gVec = mainView.GetChild("icon1").LocalToGlobal(Vector2.zero);
-            gVec2 = GRoot.inst.GlobalToLocal(gVec);
-            gVec2.x -= 10;
-            gVec2.y -= 20;
-            gCom.TweenMove(gVec2, 0.75f).OnComplete(hideEffect2);
+            particle.GetChild("effect").asGraph.SetNativeObject(new GoWrapper(trail));
+            globalPos = mainView.GetChild("icon1").LocalToGlobal(Vector2.zero);
+            localPos = GRoot.inst.GlobalToLocal(globalPos);
+            localPos.x -= 10;
+            localPos.y -= 20;
+            particle.TweenMove(localPos, 0.75f).OnComplete(hideEffect2);
 
             AudioManager.instance.playCarry();
 
@@ -498,24 +498,24 @@ namespace Game.CrazyBus.Scripts.UI
         /// <summary>
         /// The first three places get one fireworks prefab, and every other place gets the other.
         /// </summary>
-        private void playLihua(System.Object param)
+        private void playFireworks(System.Object param)
         {
 
-            if(count<3)
+            if(myIndex<3)
             {
-                GameObject effect4 = ResLoadManager.getRes("Prefab/2jisuanhua");
+                GameObject fireworks = ResLoadManager.getRes("Prefab/2jisuanhua");
 
-                float finalScale4 = 132f * ((GRoot.inst.height / 750f) * (GRoot.inst.width / 1334f));
-                effect4.transform.localScale = new Vector3(finalScale4, finalScale4, finalScale4);
-                mainView.GetChild("effect").asGraph.SetNativeObject(new GoWrapper(effect4));
+                float fireworksScale = 132f * ((GRoot.inst.height / 750f) * (GRoot.inst.width / 1334f));
+                fireworks.transform.localScale = new Vector3(fireworksScale, fireworksScale, fireworksScale);
+                mainView.GetChild("effect").asGraph.SetNativeObject(new GoWrapper(fireworks));
             }
             else
             {
-                GameObject effect4 = ResLoadManager.getRes("Prefab/1jisuanhua");
+                GameObject fireworks = ResLoadManager.getRes("Prefab/1jisuanhua");
 
-                float finalScale4 = 132f * ((GRoot.inst.height / 750f) * (GRoot.inst.width / 1334f));
-                effect4.transform.localScale = new Vector3(finalScale4, finalScale4, finalScale4);
-                mainView.GetChild("effect").asGraph.SetNativeObject(new GoWrapper(effect4));
+                float fireworksScale = 132f * ((GRoot.inst.height / 750f) * (GRoot.inst.width / 1334f));
+                fireworks.transform.localScale = new Vector3(fireworksScale, fireworksScale, fireworksScale);
+                mainView.GetChild("effect").asGraph.SetNativeObject(new GoWrapper(fireworks));
             }
 
          }
@@ -542,7 +542,7 @@ namespace Game.CrazyBus.Scripts.UI
             {
                 mainView.GetChild("bar").asProgress.TweenValue(100, 0.15f);
 
-                doOnce(0.01f, tweenValue2);
+                doOnce(0.01f, levelUp);
 
             }
 
@@ -554,7 +554,7 @@ namespace Game.CrazyBus.Scripts.UI
             // last one has landed and the finishing effects play.
             playNum2++;
 
-            if(playNum2== ResultExp(UserManager.GetInstance().getLevel(),count+1))
+            if(playNum2== ResultExp(UserManager.GetInstance().getLevel(),myIndex+1))
             {
 
                 GameObject effect = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/guangtiao"));
@@ -562,7 +562,7 @@ namespace Game.CrazyBus.Scripts.UI
                 mainView.GetChild("effect3").asGraph.SetNativeObject(new GoWrapper(effect));
 
 
-                doOnce(0.6f, playLihua);
+                doOnce(0.6f, playFireworks);
 
             }
             else
@@ -586,7 +586,7 @@ namespace Game.CrazyBus.Scripts.UI
             Debug.Log("HIDE2");
 
 
-            doOnce(0.6f, playLihua);
+            doOnce(0.6f, playFireworks);
 
 
 
@@ -596,15 +596,15 @@ namespace Game.CrazyBus.Scripts.UI
             {
                 UserManager.GetInstance().setPoint((int)mycar.GetComponent<PeopleNum>().num);
 
-                GameObject xinjilu = ResLoadManager.getRes("Prefab/lishizuigao1");
-                mainView.GetChild("effect2").asGraph.SetNativeObject(new GoWrapper(xinjilu));
+                GameObject recordEffect = ResLoadManager.getRes("Prefab/lishizuigao1");
+                mainView.GetChild("effect2").asGraph.SetNativeObject(new GoWrapper(recordEffect));
 
             }
             else
             {
 
-                GameObject xinjilu = ResLoadManager.getRes("Prefab/lishizuigao2");
-                mainView.GetChild("effect2").asGraph.SetNativeObject(new GoWrapper(xinjilu));
+                GameObject recordEffect = ResLoadManager.getRes("Prefab/lishizuigao2");
+                mainView.GetChild("effect2").asGraph.SetNativeObject(new GoWrapper(recordEffect));
             }
             mainView.GetChild("history").visible = true;
             mainView.GetChild("num").text = UserManager.GetInstance().getPoint() + "";
@@ -646,7 +646,7 @@ namespace Game.CrazyBus.Scripts.UI
 
 
             }
-            if (index == count)
+            if (index == myIndex)
             {
                 myItem = obj.asCom;
                 myScore = (int)rankList[index].GetComponent<PeopleNum>().num;
@@ -657,7 +657,7 @@ namespace Game.CrazyBus.Scripts.UI
             {
                 // Rows other than the player's alternate between styles 1 and 2, so the player's
                 // row doesn't break the striping.
-                if(flag)
+                if(altRow)
                 {
                     obj.asCom.GetController("c1").selectedIndex = 1;
                 }
@@ -665,7 +665,7 @@ namespace Game.CrazyBus.Scripts.UI
                 {
                     obj.asCom.GetController("c1").selectedIndex = 2; 
                 }
-                flag = !flag;
+                altRow = !altRow;
             }
 
             // Each row's entry transition starts 0.1 s after the previous one. Only the first six
@@ -709,7 +709,7 @@ namespace Game.CrazyBus.Scripts.UI
         void showEffect(System.Object param)
         {
 
-            if(ResultExp(UserManager.GetInstance().getLevel(), count + 1)>0)
+            if(ResultExp(UserManager.GetInstance().getLevel(), myIndex + 1)>0)
             {
                 // The duration uses integer division. An award of 25 counts up over 2 s, and
                 // awards under 10 have a duration of 0.
@@ -719,17 +719,17 @@ namespace Game.CrazyBus.Scripts.UI
                             myItem.asCom.GetChild("num").text = num + "";
 
                         },
-                        0, myScore, ResultExp(UserManager.GetInstance().getLevel(), count + 1) / 10));
+                        0, myScore, ResultExp(UserManager.GetInstance().getLevel(), myIndex + 1) / 10));
 
 
-                if (ResultExp(UserManager.GetInstance().getLevel(), count + 1) > 1)
+                if (ResultExp(UserManager.GetInstance().getLevel(), myIndex + 1) > 1)
                 {
                     // The first award - 1 particles come from the repeating timer. The last one is
                     // scheduled separately below so that it can finish through hideEffect2.
-                    Timers.inst.Add(0.1f, ResultExp(UserManager.GetInstance().getLevel(), count + 1) - 1, playExpEffect);
+                    Timers.inst.Add(0.1f, ResultExp(UserManager.GetInstance().getLevel(), myIndex + 1) - 1, playExpEffect);
                 }
 
-                Timers.inst.Add(0.1f * ResultExp(UserManager.GetInstance().getLevel(), count + 1), 1, playExpEffect2);
+                Timers.inst.Add(0.1f * ResultExp(UserManager.GetInstance().getLevel(), myIndex + 1), 1, playExpEffect2);
 
             }
             else
@@ -742,15 +742,15 @@ namespace Game.CrazyBus.Scripts.UI
                 {
                     UserManager.GetInstance().setPoint((int)mycar.GetComponent<PeopleNum>().num);
 
-                    GameObject xinjilu = ResLoadManager.getRes("Prefab/lishizuigao1");
-                    mainView.GetChild("effect2").asGraph.SetNativeObject(new GoWrapper(xinjilu));
+                    GameObject recordEffect = ResLoadManager.getRes("Prefab/lishizuigao1");
+                    mainView.GetChild("effect2").asGraph.SetNativeObject(new GoWrapper(recordEffect));
 
                 }
                 else
                 {
 
-                    GameObject xinjilu = ResLoadManager.getRes("Prefab/lishizuigao2");
-                    mainView.GetChild("effect2").asGraph.SetNativeObject(new GoWrapper(xinjilu));
+                    GameObject recordEffect = ResLoadManager.getRes("Prefab/lishizuigao2");
+                    mainView.GetChild("effect2").asGraph.SetNativeObject(new GoWrapper(recordEffect));
                 }
                 mainView.GetChild("history").visible = true;
                 mainView.GetChild("num").text = UserManager.GetInstance().getPoint() + "";
