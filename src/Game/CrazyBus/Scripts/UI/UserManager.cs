@@ -32,7 +32,7 @@ namespace Game.CrazyBus.Scripts.UI
         public int totalFirst = 0;
         public int maxPeople = 0;
         public int totalLogin = 0;
-        public string lastLoginData = string.Empty;
+        public string lastLoginDate = string.Empty;
         public int gameCount = 0;
         public int totalPeople = 0;
         public int totalPeopleToday = 0;
@@ -711,11 +711,11 @@ namespace Game.CrazyBus.Scripts.UI
 
             currentSkin = PlayerPrefs.GetInt("currentSkin", 0);
             coin = PlayerPrefs.GetInt("coin", 0);
-            string tempStr = PlayerPrefs.GetString("skins", "1,999|2,0|3,0|4,0|5,0|6,0|7,0|8,0|9,0|10,0|11,0|12,0|13,0");
-            string tempStr1 = PlayerPrefs.GetString("isNewSkin", "1,0|2,0|3,0|4,0|5,0|6,0|7,0|8,0|9,0|10,0|11,0|12,0|13,0");
-            Debug.Log("---------------------------->skin=" + tempStr);
-            skins = tempStr.Split('|');
-            isNewSkins = tempStr1.Split('|');
+            string skinsStr = PlayerPrefs.GetString("skins", "1,999|2,0|3,0|4,0|5,0|6,0|7,0|8,0|9,0|10,0|11,0|12,0|13,0");
+            string isNewSkinStr = PlayerPrefs.GetString("isNewSkin", "1,0|2,0|3,0|4,0|5,0|6,0|7,0|8,0|9,0|10,0|11,0|12,0|13,0");
+            Debug.Log("---------------------------->skin=" + skinsStr);
+            skins = skinsStr.Split('|');
+            isNewSkins = isNewSkinStr.Split('|');
 
             isNewGuide = PlayerPrefs.GetInt("isNewGuide", 1);
 
@@ -727,9 +727,9 @@ namespace Game.CrazyBus.Scripts.UI
             maxPeople = PlayerPrefs.GetInt("maxPeople", 0);
             totalLogin = PlayerPrefs.GetInt("totalLogin", 0);
             totalPeople = PlayerPrefs.GetInt("totalPeople", 0);
-            string totalPeopleToadyStr = PlayerPrefs.GetString("totalPeopleToday", "01|0");
-            totalPeopleToday = Convert.ToInt32(totalPeopleToadyStr.Split('|')[1]);
-            lastLoginData = PlayerPrefs.GetString("lastLoginData", string.Empty);
+            string totalPeopleTodayStr = PlayerPrefs.GetString("totalPeopleToday", "01|0");
+            totalPeopleToday = Convert.ToInt32(totalPeopleTodayStr.Split('|')[1]);
+            lastLoginDate = PlayerPrefs.GetString("lastLoginData", string.Empty);
             AudioManager.instance.setSound(Convert.ToBoolean(isSound));
             AudioManager.instance.isShake = Convert.ToBoolean(isShake);
         }
@@ -775,8 +775,8 @@ namespace Game.CrazyBus.Scripts.UI
 
         public void unlockSkin(int value)
         {
-            skins[(int)value] = (value + 1).ToString() + ",999";
-            isNewSkins[(int)value] = (value + 1).ToString() + ",2";
+            skins[value] = (value + 1).ToString() + ",999";
+            isNewSkins[value] = (value + 1).ToString() + ",2";
             PlayerPrefs.SetString("skins", string.Join("|", skins));
             PlayerPrefs.SetString("isNewSkin", string.Join("|", isNewSkins));
         }
@@ -814,14 +814,14 @@ namespace Game.CrazyBus.Scripts.UI
         public void setTotalLogin()
         {
             DateTime dateTime = System.DateTime.Now;
-            if (lastLoginData != dateTime.ToString("yyyyMMdd"))
+            if (lastLoginDate != dateTime.ToString("yyyyMMdd"))
             {
                 totalLogin++;
                 PlayerPrefs.SetInt("totalLogin", totalLogin);
-                lastLoginData = dateTime.ToString("yyyyMMdd");
-                PlayerPrefs.SetString("lastLoginData", lastLoginData);
+                lastLoginDate = dateTime.ToString("yyyyMMdd");
+                PlayerPrefs.SetString("lastLoginData", lastLoginDate);
                 // A new day's first start begins the day's passenger count again.
-                DelePeopleToday();
+                DeletePeopleToday();
                 if (totalLogin >= tasks[5])
                 {
                     if (isNewSkins[5] == "6,0")
@@ -934,8 +934,7 @@ namespace Game.CrazyBus.Scripts.UI
             {
 
                 deleteLevel();
-                int ex = getExp() + exps[getLevel()];
-                exp = ex;
+                exp = getExp() + exps[getLevel()];
             }
             Debug.Log("3333333");
             PlayerPrefs.SetInt("exp", exp);
@@ -986,7 +985,7 @@ namespace Game.CrazyBus.Scripts.UI
             PlayerPrefs.SetString("totalPeopleToday", string.Join("|", peopleStr));
         }
 
-        public void DelePeopleToday()
+        public void DeletePeopleToday()
         {         
             totalPeopleToday = 0;
             PlayerPrefs.SetString("totalPeopleToday", string.Format("{0}|0", System.DateTime.Now.Day));
