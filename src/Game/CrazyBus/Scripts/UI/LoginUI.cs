@@ -56,8 +56,7 @@ namespace Game.CrazyBus.Scripts.UI
 
         private void FirstPlay()
         {
-            EventContext eventContext = new EventContext();
-            beginGame(eventContext);
+            beginGame(new EventContext());
         }
         void Success(object obj) { 
             Debug.Log("shuangbei==ready");
