@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Game.CrazyBus.Scripts
 {
     /// <summary>
-    /// On a pickup point: colliders holds the colliders inside its trigger.
+    /// On a pickup point: colliders lists what is inside its trigger.
     /// </summary>
     public class Shop : MonoBehaviour
     {
